@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SavedGame : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// CompletionManager sets signals to green when a stop completes.
+/// </summary>
+public enum state { green, red };
+public enum type { GP, StP, StW };
+
+public class Signal : MonoBehaviour {
+
+    //Functionality
+    public state currentState;
+    public type signalType;
+
+    public spline direction;
+    public float position;      //Position in units on the spline at which placed
+}
