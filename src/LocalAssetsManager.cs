@@ -100,6 +100,13 @@ public class LocalAssetsManager : MonoBehaviour
 			
 	}
 		
+	// Invoked a second after the last pack is requested, so the menu opens even when a pack never
+	// answers.
+	void allAssetLoaded()
+	{
+		assetLoadedFlag = true;
+	}
+
 	private void loadTrain(GameObject g)
 	{
 		g.transform.parent = trainContainer.transform;

@@ -1,9 +1,10 @@
 using UnityEngine;
+using spline = CurvySpline;
 
 /// <summary>
 /// CompletionManager sets signals to green when a stop completes.
 /// </summary>
-public enum state { green, red };
+public enum state { green, red, yellow };
 public enum type { GP, StP, StW };
 
 public class Signal : MonoBehaviour {

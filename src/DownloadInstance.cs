@@ -1,0 +1,3 @@
+public class DownloadInstance {
+	public static float percentage;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DownloadResultDataNew {
+	public bool success;
+	public int id;
+	public GameObject asset;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace LoadHumans {
+	public class HumanMovement : MonoBehaviour {
+		public static GameObject[] possibleTargets;
+	}
+}

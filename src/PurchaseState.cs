@@ -1,0 +1,6 @@
+public enum PurchaseState
+{
+	purchased,
+	restored,
+	declined
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ThrottleManager : MonoBehaviour {
+	public float speed;
+	public float limit;
+	public float appliedSpeed;
+
+	public void onEmergencyBrake() {
+	}
+}

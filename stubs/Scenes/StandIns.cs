@@ -1,0 +1,9 @@
+// Stand-in for the game's scenes and prefabs, which the engine's editor makes: registers each
+// scene and resource with the engine stand-in.
+using UnityEngine;
+
+public static class StandIns {
+	public static void Register() {
+		Engine.RegisterScene(0, "MainMenu", () => new GameObject("ScriptObject"));
+	}
+}
