@@ -328,6 +328,7 @@ public class MenuScript : MonoBehaviour {
 			graphics[i] = GameObject.Find ("graphics" + i).GetComponent <Button>();
 			playService[i] = GameObject.Find ("playService" + i).GetComponent <Button>();
 		}
+		playServiceValue = GameObject.Find ("playServiceValue").GetComponent<Text>();
 
 		for(int i=0; i<angle.Length; i++) {
 			angle[i] = GameObject.Find("angle" + i).GetComponent <Toggle>();
@@ -966,14 +967,14 @@ public class MenuScript : MonoBehaviour {
 			}
 		}
 		
-		if(Input.GetKey(KeyCode.Escape)) {
-			backButton ();
-		}
-		
 		if(menuState == 0 && Input.GetKeyDown(KeyCode.Escape)) {
 			var seconds = (long) (Time.realtimeSinceStartup / 60);
 			AndroidGoogleAnalytics.instance.SendTiming ("Full Session", seconds);
 			Application.Quit();
+		}
+		
+		if(Input.GetKey(KeyCode.Escape)) {
+			backButton ();
 		}
 		if(menuState == 2 || menuState == 3) {
 			if (Input.GetMouseButtonDown (0)) {
@@ -1078,7 +1079,7 @@ public class MenuScript : MonoBehaviour {
 			case 3:
 				if(MS3lockFlag) {
 					previousState = menuState;
-					if(trainCount < 9) {
+					if(trainCount <= 9) {
 						storeTabFunc(0);
 						storeRouteFunc(getTrainPage());
 						menuStateCheck(5);
@@ -1330,8 +1331,8 @@ public class MenuScript : MonoBehaviour {
 	}
 
 	void loadScenarioData(int a, int b) {
-		CtoValue.text = stationName[LevelManagement.route[a,b], LevelManagement.spline[a,b], LevelManagement.to [a,b]];
-		CfromValue.text = stationName[LevelManagement.route[a,b], LevelManagement.spline[a,b], LevelManagement.from [a,b]];
+		CtoValue.text = stationName[LevelManagement.route[a,b], 0, LevelManagement.to [a,b]];
+		CfromValue.text = stationName[LevelManagement.route[a,b], 0, LevelManagement.from [a,b]];
 		CtimeValue.text = timeNumber[LevelManagement.time[a, b]];
 		CstationValue.text = string.Empty + Mathf.Abs (LevelManagement.to [a,b] - LevelManagement.from [a,b]);
 		CxpValue.text = string.Empty + LevelManagement.xpPoint [a, b] + " XP";

@@ -4,6 +4,8 @@ using UnityEngine;
 
 public static class StandIns {
 	public static void Register() {
-		Engine.RegisterScene(0, "MainMenu", () => new GameObject("ScriptObject"));
+		Trains.Register();
+		Routes.Register();
+		MainMenu.Register();
 	}
 }

@@ -403,6 +403,10 @@ namespace UnityEngine {
 			return bundleContents.TryGetValue(name, out Func<Object> make) ? MakeAsset(make) : null;
 		}
 
+		/// <summary>Makes a prefab or asset (not part of any scene), as a scene's inspector
+		/// references one.</summary>
+		public static T Prefab<T>(Func<T> make) where T : Object { return (T)MakeAsset(() => make()); }
+
 		static Object MakeAsset(Func<Object> make) {
 			int saved = NewObjectScene;
 			NewObjectScene = AssetScene;

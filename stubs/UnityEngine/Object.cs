@@ -39,6 +39,16 @@ namespace UnityEngine {
 			return original.CloneAsset();
 		}
 
+		/// <summary>The first active component of that type in the loaded scenes.</summary>
+		public static T FindObjectOfType<T>() where T : Object {
+			foreach (GameObject go in Engine.ActiveObjects()) {
+				T c = go.GetComponent<T>();
+				if (c != null)
+					return c;
+			}
+			return null;
+		}
+
 		internal virtual Object CloneAsset() {
 			Object copy = (Object)MemberwiseClone();
 			copy.name = name + "(Clone)";
