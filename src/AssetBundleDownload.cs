@@ -51,7 +51,7 @@ public class AssetBundleDownload : MonoBehaviour {
 
 	private IEnumerator downloading(AssetBundleClass asset) {
 		DownloadInstance.percentage = 0;
-		WWW www = new WWW(baseURL + asset.fileName);
+		WWW www = new WWW(baseURL.TrimEnd('/') + "/" + asset.fileName);
 		while(!www.isDone) {
 			DownloadInstance.percentage = www.progress * 100;
 			yield return null;

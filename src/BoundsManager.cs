@@ -141,7 +141,8 @@ public class BoundsManager : MonoBehaviour
                 tunnelObjects = false;
                 Game.cameraManager.insideTunnel = false;
 
-                if (itIsRaining)
+                // Only the storm (weather 5) has lightning to bring back; plain rain has none.
+                if (Game.weatherManager.weatherIndex == 5)
                     Game.weatherManager.dirLight.GetComponent<Lightning>().enabled = true;
 
                 // At night the light and the ambient colour are left as they are.

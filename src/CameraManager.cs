@@ -11,6 +11,7 @@ public class CameraManager : MonoBehaviour
     /// </summary>
     private string[] path = new string[2] { "A", "C" };
     private bool initialized;
+    private int skipped;
 
     public bool signalCamFlag;
     public bool insideTunnel;
@@ -88,11 +89,11 @@ public class CameraManager : MonoBehaviour
                     pinchZoom();
             }
 
-            if (camCount == 4)
+            if (camCount == 4 && signalCamFlag)
             {
-                // The signal view leaves once the train is more than 300 past the current signal,
-                // and only while signalCamFlag is set.
-                if ((Game.signalManager.trainPos - Game.signalManager.routeSignal[Game.signalManager.signalCounter].position) > 300f)
+                // The signal view moves on to the next signal once the train is more than 300 past
+                // the one it passed (SignalManager sets signalCamFlag and advances signalCounter).
+                if ((Game.signalManager.trainPos - Game.signalManager.routeSignal[Game.signalManager.signalCounter - 1].position) > 300f)
                 {
                     if (signalCamFlag)
                     {
@@ -136,6 +137,14 @@ public class CameraManager : MonoBehaviour
     /// </summary>
     public void camSwitch()
     {
+        // checkIfSelected calls back here for each view it skips; a whole round with no view
+        // allowed (every option off, or only outside views on in a tunnel) falls back to the cab.
+        if (++skipped > 7)
+        {
+            camCount = 0;
+            camRepos();
+            return;
+        }
         if (camCount < 4)
             camCount++;
         else if (camCount == 4)
@@ -150,6 +159,7 @@ public class CameraManager : MonoBehaviour
             camCount = -1;
 
         checkIfSelected();
+        skipped = 0;
     }
 
     private void checkIfSelected()

@@ -154,10 +154,10 @@ public class CompletionManager : MonoBehaviour
                 Game.signalManager.ChangeSignalState(Game.signalManager.signalCounter, state.green);
             Game.timingManager.initTime = Time.time;
             Game.stationDistance = Mathf.Abs(Game.stationPos[Game.route, Game.spline, Game.stCount] - Game.signalManager.trainPos);
-            if (!Game.freeRoamActive && !Game.signalManager.MissedStation)
+            if (!Game.freeRoamActive && Game.signalManager.MissedStation)
             {
                 Game.signalManager.signalDisplay(true);
-                Game.signalManager.MissedStation = true;
+                Game.signalManager.MissedStation = false;
             }
         }
         Game.inputController.buttonRegion.SetActive(true);
@@ -195,10 +195,10 @@ public class CompletionManager : MonoBehaviour
         loadPeople = false;
         Game.timingManager.timeLeft = 0;
         Game.timingManager.initTime = Time.time;
-        if (!Game.freeRoamActive && !Game.signalManager.MissedStation)
+        if (!Game.freeRoamActive && Game.signalManager.MissedStation)
         {
             Game.signalManager.signalDisplay(true);
-            Game.signalManager.MissedStation = true;
+            Game.signalManager.MissedStation = false;
         }
 
     }

@@ -290,6 +290,7 @@ public class LocalAssetsManager : MonoBehaviour
 		Debug.Log("individualdownload complete " + data.success);
 		if(!data.success)
 		{
+			assetBundleDownload.DownloadResultCompletedEvent -= OnDownloadComplete;
 			PluginManager.showMessage("Download Failed", "The selected files were not downloaded.");
 		}
 	}

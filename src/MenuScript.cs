@@ -706,10 +706,10 @@ public class MenuScript : MonoBehaviour {
             return -1;
         }
         if(tier == 2) {
-            return 0;
+            return 2;
         }
         if(tier == 3) {
-            return 1;
+            return 3;
         }
         return -1;
     }
@@ -1853,8 +1853,10 @@ public class MenuScript : MonoBehaviour {
 		buttonClickDown (playService, i);
 		if(i == 0) {
 			if(GooglePlayConnection.State != GPConnectionState.STATE_CONNECTED && GooglePlayConnection.State != GPConnectionState.STATE_CONNECTING) {
-				StartCoroutine(PluginManager.PrimaryInit(true));
+				PluginManager.connect();
 			}
+		} else {
+			PluginManager.disconnect();
 		}
 	}
 
@@ -1977,7 +1979,7 @@ public class MenuScript : MonoBehaviour {
 		string gameInfo = string.Empty;
 		string playerInfo = string.Empty;
 		
-		if(gameType == 0) {
+		if(gameType == 1) {
 			gameInfo = "gameType: Career" + "\ntier: " + Game.tier + "\nscenario: " + Game.scenario;
 			playerInfo = "hint: " + PlayerPrefs.GetInt ("hint") + "\nautohide: " + PlayerPrefs.GetInt ("autohide") + 
 			             "\ntutorial: " + PlayerPrefs.GetInt ("tutorial") + "\nunit: " + PlayerPrefs.GetInt ("unit") + 

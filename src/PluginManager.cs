@@ -61,8 +61,14 @@ public class PluginManager : MonoBehaviour {
 		yield return null;
 	}
 
+	public static void connect() {
+		GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
+		Singleton<GooglePlayConnection>.Instance.Connect ();
+	}
+
 	public static void disconnect() {
 		Singleton<GooglePlayConnection>.Instance.Disconnect ();
+		MenuScript.playServiceValue.text = "SIGN IN";
 	}
 
 	public static void clearAccount() {
@@ -110,9 +116,9 @@ public class PluginManager : MonoBehaviour {
 		AndroidInAppPurchaseManager.Client.RetrieveProducDetails ();
 	}
 	
-	private static void OnProcessingPurchasedProduct (GooglePurchaseTemplate purchase) {
+	private static void OnProcessingPurchasedProduct (GooglePurchaseTemplate purchase, PurchaseState state = PurchaseState.purchased) {
 		InAppResult inAppresult = new InAppResult();
-		inAppresult.purchaseState = PurchaseState.purchased;
+		inAppresult.purchaseState = state;
 		inAppresult.identifier = purchase.SKU;
 
 		switch(purchase.SKU) {
@@ -337,7 +343,7 @@ public class PluginManager : MonoBehaviour {
 		if (result.IsSuccess) {
 			OnProcessingPurchasedProduct (result.Purchase);
 		} else {
-			
+			OnProcessingPurchasedProduct (result.Purchase, PurchaseState.declined);
 		}
 
 		Debug.Log ("Purchased Responce: " + result.Response.ToString() + " " + result.Message);

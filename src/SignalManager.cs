@@ -109,6 +109,8 @@ public class SignalManager : MonoBehaviour {
 		if(signalCounter < routeSignal.Length - 1) {
 			signalCounter++;
 			warned = false;
+			// The signal view moves on to the next signal once the train is 300 past this one.
+			Game.cameraManager.signalCamFlag = true;
 		} else {
 			lastPassed = true;
 		}

@@ -31,6 +31,45 @@ public abstract class GameTest : IDisposable {
 
 	protected string Output { get { return output.ToString(); } }
 
+	/// <summary>Starts the game past its first start and begins the career scenario shown on the
+	/// card "Scenario N" (cards count from 0) of a tier.</summary>
+	protected string BeginCareer(int tier, int card) {
+		Start();
+		return Do("click closeLanguage", "click button0", "click careerTier" + tier, "wait 1", "click Scenario " + card, "wait 1", "click Next", "wait 3");
+	}
+
+	string lastMessage = "";
+
+	/// <summary>Runs the game for a while in tenths of a second, as Do("wait ...") does, and adds
+	/// each HUD message as it appears ("message: ...").</summary>
+	protected string Run(float seconds) {
+		string said = "";
+		for (int i = 0; i < Mathf.RoundToInt(seconds * 10); i++)
+			said += Step();
+		return said;
+	}
+
+	string Step() {
+		string said = Do("wait 0.1");
+		string shown = MessageSystem.messageText == null ? "" : MessageSystem.messageText.text;
+		if (shown != lastMessage && shown.Length > 0)
+			said += "message: " + shown + "\n";
+		lastMessage = shown;
+		return said;
+	}
+
+	/// <summary>Drives on with the accelerator at a setting, and brakes as a driver reading the
+	/// distance would, until the train stands at the station it is heading for.</summary>
+	protected string DriveToStation(int accelerator = 25, float aim = 5f) {
+		string said = Do("slide accelerator " + accelerator);
+		for (int i = 0; i < 3000 && SplineWalkerDistance.Speed[1] * SplineWalkerDistance.Speed[1] / 2.4f < Game.stationDistance - aim; i++)
+			said += Step();
+		said += Do("slide accelerator 0");
+		for (int i = 0; i < 600 && SplineWalkerDistance.Speed[1] > 0; i++)
+			said += Step();
+		return said;
+	}
+
 	public void Dispose() {
 		Engine.Out = Console.Out;
 		try { Directory.Delete(Data, true); } catch (IOException) { }

@@ -31,6 +31,7 @@ static class MainMenu {
 
 		GameObject script = Build.Obj("ScriptObject");
 		Build.Add<LevelManagement>(script);
+		Build.Add<SavedGame>(script);
 		menu = Build.Add<MenuScript>(script);
 		menu.weather = Build.Sprites("weather", 6);
 		menu.train = Build.Sprites("train", 13);
@@ -195,10 +196,9 @@ static class MainMenu {
 		for (int i = 0; i < 7; i++)
 			page[i] = Build.UI("optionMenu" + i, s);
 		string[] captions = { null, "GAMEPLAY", "CONTROLS", "SOUND", "CAMERA ANGLES", "GRAPHICS", "ACCOUNT", "LANGUAGE", "RATE US", "FACEBOOK",
-			"MORE GAMES", "REPORT ISSUE", "DOWNLOADS", null, "LEADERBOARDS", "ACHIEVEMENTS" };
+			"MORE GAMES", "REPORT ISSUE", "DOWNLOADS", "CLEAR ACCOUNT", "LEADERBOARDS", "ACHIEVEMENTS" };
 		for (int i = 1; i <= 15; i++)
-			if (i != 13)
-				Btn("optionButton" + i, i < 13 ? page[0] : page[6], "switchOption", i, captions[i], i != 9);
+			Btn("optionButton" + i, i < 13 ? page[0] : page[6], "switchOption", i, captions[i], i != 9);
 		Btn("comingSoonButton", page[0], "switchOption", 17, "MORE OPTIONS");
 
 		Choice("hint", page[1], "HINTS", "Hint", "OFF", "ON");

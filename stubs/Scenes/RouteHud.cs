@@ -27,7 +27,7 @@ static partial class Routes {
 		InputController input = Build.Add<InputController>(root);
 		Build.Add<BoundsManager>(root);
 		Build.Add<AITrainManager>(root).nightTextures = Materials("NightTexture", 6);
-		Build.Add<CalculateFrameRate>(root).running = false;
+		Build.Add<CalculateFrameRate>(root).running = true;
 		Build.Add<Screenshot>(root);
 
 		GameObject sound = Build.Obj("Sound", root);

@@ -7,11 +7,6 @@ using LoadHumans;
 static partial class Routes {
 	// The lengths of splines 0 and 1 [route - 1, spline] (AITrainManager.splineLength).
 	static readonly float[,] Lengths = { { 12836.7f, 12859.8f }, { 12000, 11992 }, { 12868, 12868 } };
-	// The station stop points [route - 1, spline, station] (Game.stationPos); station 0 is the depot at the buffer.
-	static readonly float[,,] Stops = {
-		{ { 3, 100, 2500, 5000, 7600, 10100, 12700 }, { 32, 130, 2760, 5260, 7860, 10360, 12740 } },
-		{ { 57.7f, 160, 2400, 4800, 7200, 9600, 11880 }, { 110.5f, 210, 2390, 4790, 7190, 9590, 11870 } },
-		{ { 50, 150, 2600, 5200, 7500, 10000, 12740 }, { 77, 180, 2870, 5370, 7670, 10270, 12740 } } };
 	// Two tunnels a route [route - 1]: from, to, from, to along spline 0.
 	static readonly float[,] Tunnels = { { 3500, 4200, 8600, 9000 }, { 3300, 3900, 8200, 8500 }, { 6000, 7000, 9100, 9500 } };
 	// Route 3's AI splines (AITrainManager.AIsplineLength): 4..7 follow spline 0, 3, 2, 1, 0 follow spline 1.
@@ -44,8 +39,11 @@ static partial class Routes {
 		GameObject env = Build.Obj(name);
 		Build.Obj("Terrain", env);
 		GameObject trees = Build.Obj("Trees", env);
-		for (int k = 0; k < 4; k++)
-			Build.Add<T4MBillBObjSC>(Build.Obj("Tree", trees, -30, 0, 3000 * k));
+		for (int k = 0; k < 4; k++) {
+			T4MBillBObjSC tree = Build.Add<T4MBillBObjSC>(Build.Obj("Tree", trees, -30, 0, 3000 * k));
+			tree.Render = Build.Add<MeshRenderer>(tree.gameObject);
+			tree.Transf = tree.transform;
+		}
 		Build.Obj("Buildings", env);
 		Build.Obj("Stations", env);
 		Build.Obj("High Detail", env);
@@ -80,7 +78,7 @@ static partial class Routes {
 		int n = 0;
 		for (int s = 0; s < 2; s++)
 			for (int i = 2; i <= 6; i++)
-				foreach (var (kind, at) in new[] { (type.GP, Stops[r - 1, s, i - 1] + 800), (type.StW, Stops[r - 1, s, i] - 600), (type.StP, Stops[r - 1, s, i] + 30) }) {
+				foreach (var (kind, at) in new[] { (type.GP, Game.stationPos[r, s, i - 1] + 800), (type.StW, Game.stationPos[r, s, i] - 600), (type.StP, Game.stationPos[r, s, i] + 15) }) {
 					GameObject go = Build.Obj("Signal " + ++n, signals);
 					go.transform.position = Beside(track[s], at, 3);
 					Signal signal = Build.Add<Signal>(go);
@@ -97,7 +95,7 @@ static partial class Routes {
 
 		GameObject bounds = Build.Obj("Bounds", root);
 		for (int i = 1; i <= 6; i++)
-			Box(bounds, "Station", track[0], Stops[r - 1, 0, i] - 230, Stops[r - 1, 0, i] + 30);
+			Box(bounds, "Station", track[0], Game.stationPos[r, 0, i] - 230, Game.stationPos[r, 0, i] + 30);
 		for (int k = 0; k < 4; k += 2)
 			Box(bounds, "Tunnel", track[0], Tunnels[r - 1, k], Tunnels[r - 1, k + 1]);
 
@@ -107,7 +105,7 @@ static partial class Routes {
 		GameObject platforms = Build.Obj("Platforms", root);
 		for (int s = 0; s < 2; s++)
 			for (int i = 1; i <= 6; i++) {
-				float stop = Stops[r - 1, s, i];
+				float stop = Game.stationPos[r, s, i];
 				string id = (s == 0 ? "A" : "C") + i;
 				Build.Obj("StopCam" + id, cams).transform.position = Beside(track[s], stop, -15, 5);
 				GameObject platform = Build.Obj("Platform" + id, platforms);

@@ -1,0 +1,146 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Signals, station stops with passengers, the end of a run and its debriefing, messages
+/// and the tutorial, and free roam.</summary>
+public class StationTests : GameTest {
+	static Signal Ahead(int k) { return Game.signalManager.routeSignal[Game.signalManager.signalCounter + k]; }
+
+	[Fact]
+	public void J18_SignalsWarnAheadAndARedOnePassedIsPenalised() {
+		BeginCareer(1, 2);
+		Do("click StartB");
+		Assert.Equal(new[] { state.green, state.yellow, state.red }, new[] { Ahead(0).currentState, Ahead(1).currentState, Ahead(2).currentState });
+		Assert.True(Ahead(2).transform.FindChild("Red").gameObject.activeSelf);
+		Game.signalManager.ChangeSignalState(Game.signalManager.signalCounter, state.red);
+		string run = Do("slide accelerator 25") + Run(60);
+		Assert.Contains("message: WAIT FOR GREEN LIGHT", run);
+		Assert.Contains("message: BROKE SIGNAL", run);
+		Assert.Equal(1, Game.penaltyManager.signalP);
+		run = Run(70);
+		Assert.Contains("message: CAUTION AHEAD", run);
+		Assert.Contains("text signalText: " + Mathf.RoundToInt(Ahead(0).position - Game.signalManager.trainPos), Do("show"));
+	}
+
+	[Fact]
+	public void J19_AStopScoresBoardsPassengersAndClearsTheSignal() {
+		BeginCareer(1, 2);
+		string stop = Do("click StartB") + DriveToStation() + Run(10);
+		Assert.Contains("message: REACHED : Calatayud", stop);
+		Assert.Matches("message: (EXCELLENT|GOOD|AVERAGE) ACCURACY\n", stop);
+		Assert.Matches("message: (EARLY ARRIVAL|GOOD TIMING|PERFECT TIMING|LATE ARRIVAL)\n", stop);
+		Assert.Equal(new[] { 2, 3, 7 }, new[] { Game.stCamCount, Game.stCount, Game.cameraManager.camCount });
+		Signal exit = Ahead(0);
+		Assert.Equal(state.red, exit.currentState);
+		Do("key O");
+		Run(12);
+		int waiting = 0;
+		foreach (Transform p in GameObject.Find("PlatformA2").transform)
+			waiting += p.gameObject.activeSelf ? 1 : 0;
+		Assert.InRange(waiting, 0, 11);
+		Assert.True(Game.completionManager.loadPeople);
+		string leave = Do("click DoorB") + Run(12);
+		Assert.Equal(-1, Game.trainManager.doorsOpen.doorState);
+		Assert.Equal(state.green, exit.currentState);
+		Assert.Contains("message: NEXT STOP : Zaragoza-Delicias", leave);
+		Assert.Equal(0, Game.cameraManager.camCount);
+	}
+
+	[Fact]
+	public void AMissedStationCostsAPenaltyAndIsReachedInReverse() {
+		BeginCareer(1, 2);
+		string run = Do("click StartB", "slide accelerator 30");
+		while (Game.signalManager.trainPos < Game.stationPos[1, 0, 2] + 40)
+			run += Run(1);
+		run += Do("slide accelerator 0") + Run(25);
+		Assert.Contains("message: STATION MISSED", run);
+		Assert.True(Game.signalManager.MissedStation);
+		Assert.Equal(1, Game.penaltyManager.stationP);
+		Assert.Contains("message: REVERSE THE TRAIN TO REACH THE MISSED STATION", run);
+		run = Do("click ReverseB") + DriveToStation(5) + Run(5);
+		Assert.Contains("message: REACHED : Calatayud", run);
+		Do("click DoorB");
+		Run(10);
+		Do("click DoorB");
+		Run(12);
+		Assert.Equal(state.green, Game.signalManager.routeSignal[Game.signalManager.signalCounter - 1].currentState);
+		Assert.False(Game.signalManager.MissedStation);
+	}
+
+	[Fact]
+	public void J20_J12_TheLastStationCompletesTheScenarioAndTheDebriefingScoresIt() {
+		BeginCareer(1, 0);
+		string end = Do("click StartB") + DriveToStation() + Run(10);
+		Assert.Contains("message: SCENARIO COMPLETED", end);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal(7, MenuScript.menuState);
+		int accuracy = Game.completionManager.accuracy[2], timeliness = Game.completionManager.timeliness[2];
+		string debrief = Do("wait 12", "show");
+		Assert.Contains("text scenarioValue: 100", debrief);
+		Assert.Contains("text finishValue: 100", debrief);
+		Assert.Contains("text accuracyValue: " + accuracy, debrief);
+		Assert.Contains("text timelinessValue: " + timeliness, debrief);
+		Assert.Contains("text tXPValue: " + (200 + accuracy + timeliness), debrief);
+		Assert.Contains("text xpMeterLevValue: 1", debrief);
+		Assert.Equal(new[] { 2, 1, 1, 200 + accuracy + timeliness }, new[] { PlayerPrefs.GetInt("Tier0Scenario0"), PlayerPrefs.GetInt("Tier0Scenario3"), PlayerPrefs.GetInt("careerLevel"), PlayerPrefs.GetInt("BestScoreT0S0") });
+		Assert.Contains("text emBrakeTotal: 0", Do("click penaltyBox", "show"));
+		Assert.Equal(8, MenuScript.menuState);
+	}
+
+	[Fact]
+	public void AFailedRunScoresNoFinishAndCompletesNothing() {
+		BeginCareer(1, 0);
+		Do("click StartB", "click ReverseB", "slide accelerator 10");
+		string end = Run(15) + Do("wait 8", "show");
+		Assert.Contains("message: CRASHED INTO BUFFER", end);
+		Assert.Contains("text finishValue: 0", end);
+		Assert.Contains("text scenarioValue: 0", end);
+		Assert.Equal(1, PlayerPrefs.GetInt("Tier0Scenario0"));
+	}
+
+	[Fact]
+	public void XpOverflowCarriesIntoTheNextLevel() {
+		Start();
+		PlayerPrefs.SetInt("careerLevel", 1);
+		PlayerPrefs.SetInt("previousTotal", 350);
+		Do("click closeLanguage", "click button0", "click careerTier1", "wait 1", "click Next", "wait 3", "click StartB");
+		DriveToStation();
+		Run(10);
+		Do("wait 10");
+		int total = PlayerPrefs.GetInt("BestScoreT0S0");
+		Assert.Equal(new[] { 2, total - 50 }, new[] { PlayerPrefs.GetInt("careerLevel"), PlayerPrefs.GetInt("previousTotal") });
+	}
+
+	[Fact]
+	public void J28_TheTutorialPointsTheWayAndHintsCanBeFilteredOrSkipped() {
+		Start();
+		Assert.Contains("message: PRESS BUTTON TO OPEN DOORS", Do("click closeLanguage", "click button0", "click careerTier1", "wait 1", "click Next") + Run(3));
+		Assert.True(MessageSystem.helpRequired);
+		string hints = Do("click StartB") + Run(12);
+		Assert.Contains("message: PUSH ACCELERATOR UP TO MOVE TRAIN", hints);
+		Assert.Contains("message: STOP THE TRAIN WHEN DISTANCE IS LESS THAN 15", Do("key H") + Run(4) + Do("key H", "key H", "key H", "key H", "key H", "key H") + Run(30));
+		Start();
+		Do("click button3", "click optionButton1", "click hint0", "key Escape", "key Escape", "click button0", "click careerTier1", "wait 1", "click Next", "wait 3");
+		Assert.Contains("button skipHelp", Do("show"));
+		Do("click skipHelp");
+		Assert.Equal(10, PlayerPrefs.GetInt("helpCounter"));
+		string quiet = Do("click StartB", "slide accelerator 30") + Run(30);
+		Assert.DoesNotContain("message: PUSH ACCELERATOR", quiet);
+		Assert.DoesNotContain("message: OVERSPEEDING", quiet);
+		Assert.Equal(1, Game.penaltyManager.speedP);
+	}
+
+	[Fact]
+	public void J30_FreeRoamHasNoStationHudAndExitsToTheMenu() {
+		Start();
+		Do("click closeLanguage", "click button1", "click Next", "click freeRoam", "click Next", "wait 3");
+		string hud = Do("click StartB", "show");
+		Assert.Contains("button freeRoamExit", hud);
+		Assert.DoesNotContain("signalText", hud);
+		Assert.DoesNotContain("timeText", hud);
+		Assert.DoesNotContain("distanceText", hud);
+		Assert.Contains("text trainSpeedText", hud);
+		Do("click freeRoamExit", "wait 1");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+}
