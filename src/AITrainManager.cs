@@ -303,6 +303,7 @@ public class AITrainManager : MonoBehaviour {
 	    dtrain.GetComponent<AITrainRunning>().firstCar= dFirstCar.GetComponent<DummyTrainWalker>();
 	    dtrain.GetComponent<AITrainRunning>().splineNumber = dSpline; 
 	    dtrain.GetComponent<AITrainRunning>().trainNumber=count;
+	    dtrain.GetComponent<AITrainRunning>().trainIndex=trainIndex;
 	    dtrain.GetComponent<AITrainRunning>().initialized=true;
 
 	    dummyLight = dFirstCar.transform.FindChild("Light").gameObject;
@@ -319,9 +320,9 @@ public class AITrainManager : MonoBehaviour {
 		temptrainDoor=GameObject.FindGameObjectsWithTag("trainDoor");
 
 		for(int i=0; i<temptrainDoor.Length; ++i){
-		    // A door counts as this train's only when its grandparent is dtrain. Doors nested at
-		    // any other depth are skipped.
-		    if(temptrainDoor[i].transform.parent.transform.parent.gameObject == dtrain){
+		    // A door counts as this train's when dtrain is its root, at any depth (train 6 nests
+		    // its doors one level deeper, under "Double").
+		    if(temptrainDoor[i].transform.root.gameObject == dtrain){
 			trainDoor.Add(temptrainDoor[i]);
 		    }
 		}

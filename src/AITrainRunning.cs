@@ -9,6 +9,7 @@ public class AITrainRunning : MonoBehaviour {
 	private float intermediateSpeed;
 	private float stoppingDistance;
 	public int trainNumber;
+	public int trainIndex;
 	public int splineNumber;
 	public bool initialized;
 	public DummyTrainWalker firstCar;

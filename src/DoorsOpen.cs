@@ -218,7 +218,7 @@ public class DoorsOpen : MonoBehaviour
             {
                 // On train 6, doors under "LastCarMain" always open toward +x whatever the station
                 // side. All other doors open only on the side from getDoorSide.
-                if (((gameObject.tag == "DummyTrain" && gameObject.GetComponent<AITrainRunning>().trainNumber == 6) ||
+                if (((gameObject.tag == "DummyTrain" && gameObject.GetComponent<AITrainRunning>().trainIndex == 6) ||
                 (gameObject.tag != "DummyTrain" && Game.train == 6)))
                 {
                     if (door[iter].transform.parent.transform.parent.name == "LastCarMain")
@@ -235,7 +235,7 @@ public class DoorsOpen : MonoBehaviour
                 {
                     if (doorLR[iter] == getDoorSide())
                     {
-                        if ((gameObject.tag == "DummyTrain" && gameObject.GetComponent<AITrainRunning>().trainNumber == 2) ||
+                        if ((gameObject.tag == "DummyTrain" && gameObject.GetComponent<AITrainRunning>().trainIndex == 2) ||
                             (gameObject.tag != "DummyTrain" && Game.train == 2))
                         {
                             StartCoroutine(DoorOpen(door[iter], doorLR[iter], doorFB[iter], origX[iter], origZ[iter], 1));
@@ -297,7 +297,7 @@ public class DoorsOpen : MonoBehaviour
             }
             for (int iter = 0; iter < door.Length; iter++)
             {
-                if (((gameObject.tag == "DummyTrain" && gameObject.GetComponent<AITrainRunning>().trainNumber == 6) ||
+                if (((gameObject.tag == "DummyTrain" && gameObject.GetComponent<AITrainRunning>().trainIndex == 6) ||
                 (gameObject.tag != "DummyTrain" && Game.train == 6)))
                 {
                     if (door[iter].transform.parent.transform.parent.name == "LastCarMain")

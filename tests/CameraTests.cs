@@ -13,18 +13,18 @@ public class CameraTests : GameTest {
 		return Cam.camCount;
 	}
 
-	/// <summary>A quick run in the rain (train 1, three cars) from station 2 to 3 of route 1, past its
-	/// first tunnel, after turning off the camera-angle toggles named.</summary>
+	/// <summary>Starts a quick run in the rain (train 1, three cars) from station 2 to 3 of route 1,
+	/// past its first tunnel, after turning off the camera-angle toggles named.</summary>
 	void RainyRunFromStation2(params string[] anglesOff) {
 		Start();
 		Do("click closeLanguage", "click button3", "click optionButton4");
 		foreach (string angle in anglesOff)
 			Do("click " + angle);
-		Do("key Escape", "key Escape", "click button1", "click Next", "click weatherP", "click weatherP", "click weatherP", "click toP", "click fromP", "click Next", "wait 3");
+		Do("key Escape", "key Escape", "click button1", "click Next", "click weatherP", "click weatherP", "click weatherP", "click toP", "click fromP", "click Next", "wait 3", "click StartB");
 	}
 
 	void DriveTo(float distance) {
-		Do("click StartB", "slide accelerator 25");
+		Do("slide accelerator 25");
 		while (Game.signalManager.trainPos < distance)
 			Do("wait 1");
 	}
@@ -32,9 +32,10 @@ public class CameraTests : GameTest {
 	[Fact]
 	public void J23_EachViewHasItsCameraTheSignalViewMovesOnAndTheLastViewIsKept() {
 		BeginCareer(1, 0);
-		Do("click StartB", "slide accelerator 25", "drag 800 500 1200 500");
+		Do("click StartB", "drag 800 500 1200 500");
 		Assert.True(Cam.camRotate.enabled);
 		Assert.True(Cam.mainCamera.transform.forward.x > 0.2f);
+		DriveTo(400);
 		Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { Press(), Press(), Press(), Press() });
 		Assert.Equal("CamPos3Main", Cam.smoothFollow.target.name);
 		Vector3 signal = Game.signalManager.routeSignal[Game.signalManager.signalCounter].transform.position;
@@ -46,16 +47,17 @@ public class CameraTests : GameTest {
 		Vector3 before = Cam.mainCamera.transform.position - Cam.FirstCar.transform.position;
 		Do("drag 800 500 1200 500");
 		Assert.NotEqual(before, Cam.mainCamera.transform.position - Cam.FirstCar.transform.position);
+		Assert.Equal(new[] { 0, 1 }, new[] { Press(), Press() });
 		BeginCareer(1, 0);
-		Assert.Equal(-1, Cam.camCount);
-		Assert.True(Cam.mouseOrbit.enabled);
+		Assert.Equal(1, Cam.camCount);
+		Assert.Equal("CamPos1Main", Cam.smoothFollow.target.name);
 	}
 
 	[Fact]
 	public void ViewsWhoseOptionIsOffAreSkippedAndRainSkipsView5() {
 		Start();
 		Do("click closeLanguage", "click button3", "click optionButton4", "click angle1", "click angle3", "key Escape", "key Escape",
-			"click button1", "click Next", "click weatherP", "click weatherP", "click weatherP", "click Next", "wait 3");
+			"click button1", "click Next", "click weatherP", "click weatherP", "click weatherP", "click Next", "wait 3", "click StartB");
 		DriveTo(400);
 		Assert.Equal(new[] { 3, 4, -1, 0 }, new[] { Press(), Press(), Press(), Press() });
 	}
@@ -109,7 +111,7 @@ public class CameraTests : GameTest {
 		Assert.True(sidebar.localPosition.x <= -1026f);
 		Do("tap 1000 500", "wait 1");
 		Assert.True(sidebar.localPosition.x <= -1026f);
-		Do("tap 100 500", "wait 1");
+		Do("tap 100 500", "wait 1.5");
 		Assert.Equal(-887f, sidebar.localPosition.x);
 	}
 

@@ -85,6 +85,20 @@ public class StationTests : GameTest {
 		Assert.Equal(new[] { 2, 1, 1, 200 + accuracy + timeliness }, new[] { PlayerPrefs.GetInt("Tier0Scenario0"), PlayerPrefs.GetInt("Tier0Scenario3"), PlayerPrefs.GetInt("careerLevel"), PlayerPrefs.GetInt("BestScoreT0S0") });
 		Assert.Contains("text emBrakeTotal: 0", Do("click penaltyBox", "show"));
 		Assert.Equal(8, MenuScript.menuState);
+		Do("click penaltyBack", "click debriefNext");
+		Assert.Equal(1, MenuScript.menuState);
+	}
+
+	[Fact]
+	public void AQuickRunFillsThePlayMeterAndSubmitsTheScoreWhenSignedIn() {
+		Start();
+		Do("click closeLanguage", "click button3", "click optionButton6", "click playService0", "key Escape", "key Escape", "click button1", "click Next", "click Next", "wait 3");
+		string end = Do("click StartB") + DriveToStation() + Run(10) + Do("wait 5", "show");
+		Assert.Contains("[leaderboard] submit score 0 to leaderboard LEADERBOARD_ID_SIM_COMPLETED", end);
+		Assert.Contains("text playMeterValue: 1", end);
+		Assert.Equal(1, PlayerPrefs.GetInt("playMeterValue"));
+		Do("click debriefNext");
+		Assert.Equal(4, MenuScript.menuState);
 	}
 
 	[Fact]

@@ -248,6 +248,7 @@ static class MainMenu {
 		}
 		Btn("penaltyBox", debrief, "penaltyBoxFunc", null, "PENALTY BOX");
 		Btn("leaderboard", debrief, "leaderboardFunc", null, "LEADERBOARDS");
+		Btn("debriefNext", debrief, "nextButton", null, "CONTINUE");
 
 		string[,] kinds = { { "speed", "OVERSPEEDING" }, { "signal", "BROKE SIGNAL" }, { "station", "STATION MISSED" }, { "emBrake", "EMERGENCY BRAKE" } };
 		for (int i = 0; i < kinds.GetLength(0); i++) {

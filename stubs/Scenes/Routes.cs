@@ -9,7 +9,7 @@ static partial class Routes {
 	static readonly float[,] Lengths = { { 12836.7f, 12859.8f }, { 12000, 11992 }, { 12868, 12868 } };
 	// Two tunnels a route [route - 1]: from, to, from, to along spline 0.
 	static readonly float[,] Tunnels = { { 3500, 4200, 8600, 9000 }, { 3300, 3900, 8200, 8500 }, { 6000, 7000, 9100, 9500 } };
-	// Route 3's AI splines (AITrainManager.AIsplineLength): 4..7 follow spline 0, 3, 2, 1, 0 follow spline 1.
+	// Route 3's AI splines (AITrainManager.AIsplineLength): 0..3 follow spline 0, 4..7 the same stretches of spline 1.
 	static readonly float[] AILengths = { 5101, 1557, 1214, 3969, 5101, 1557, 1214, 3969 };
 	const float Gap = 4.5f;	// between neighbouring tracks
 
@@ -62,13 +62,14 @@ static partial class Routes {
 		if (r < 3)
 			group.Splines.AddRange(splines);
 		else {
-			// 4..7 one after another beside spline 0 on its left, 3, 2, 1, 0 beside spline 1 on its right.
+			// 0..3 one after another on spline 0 from the buffer, 4..7 the same stretches on spline 1, run
+			// the other way: SplineInit gives a player the stretch beside it on the other track, coming at it.
 			Vector3[][] ai = new Vector3[8][];
-			float[] from = { 0, 0 };
-			foreach (int k in new[] { 4, 5, 6, 7, 3, 2, 1, 0 }) {
-				int s = k < 4 ? 1 : 0;
-				ai[k] = Fit(Offset(Section(track[s], from[s], from[s] + AILengths[k]), s == 0 ? -Gap : Gap), AILengths[k]);
-				from[s] += AILengths[k];
+			float from = 0;
+			for (int k = 0; k < 4; k++) {
+				ai[k] = Section(track[0], from, from + AILengths[k]);
+				ai[k + 4] = Fit(Offset(ai[k], Gap).Reverse().ToArray(), AILengths[k + 4]);
+				from += AILengths[k];
 			}
 			for (int k = 0; k < 8; k++)
 				group.Splines.Add(Spline("AISpline" + k, group.gameObject, ai[k]));
