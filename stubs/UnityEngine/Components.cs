@@ -48,7 +48,7 @@ namespace UnityEngine {
 		public float fieldOfView = 60f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float farClipPlane = 1000f;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -100,7 +100,6 @@ namespace UnityEngine {
 	public class Renderer : Component {
 		public bool enabled = true;
 		public Material material;
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -111,16 +110,16 @@ namespace UnityEngine {
 	}
 
 	public class BoxCollider : Collider {
-		public Vector3 center, size = Vector3.one;
+		public Vector3 size = Vector3.one;
 
 		public override Bounds bounds {
 			get {
 				Vector3 h = size * 0.5f;
-				Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+				Bounds b = new Bounds(transform.position, Vector3.zero);
 				foreach (float x in new[] { -h.x, h.x })
 					foreach (float y in new[] { -h.y, h.y })
 						foreach (float z in new[] { -h.z, h.z })
-							b.Encapsulate(transform.TransformPoint(center + new Vector3(x, y, z)));
+							b.Encapsulate(transform.TransformPoint(new Vector3(x, y, z)));
 				return b;
 			}
 		}

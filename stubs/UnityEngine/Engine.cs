@@ -39,6 +39,7 @@ namespace UnityEngine {
 
 		/// <summary>Starts a fresh run of the program: every static of the game and its stand-ins back
 		/// to its first value (as a new process would have), the data folder set, no scene loaded.</summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static void Boot(string dataFolder) {
 			ResetStatics(Assembly.GetCallingAssembly());
 			foreach (GameObject go in sceneRoots.Concat(keptRoots).ToList())
@@ -113,8 +114,6 @@ namespace UnityEngine {
 				foreach (GameObject go in Tree(root, false))
 					yield return go;
 		}
-
-		public static IEnumerable<MonoBehaviour> Behaviours() { return behaviours.Where(b => !b.destroyed); }
 
 		public static void SetKey(KeyCode key, bool held) { Input.SetKey(key, held); }
 		public static void SetMouse(Vector3 position, bool held) { Input.SetMouse(position, held); }
@@ -256,9 +255,9 @@ namespace UnityEngine {
 			return co;
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine, bool all) {
+		internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine) {
 			foreach (Coroutine c in coroutines)
-				if (c.owner == owner && (all || (co != null && c == co) || (routine != null && c.routine == routine)))
+				if (c.owner == owner && ((co != null && c == co) || (routine != null && c.routine == routine)))
 					c.done = true;
 		}
 
@@ -308,8 +307,6 @@ namespace UnityEngine {
 		}
 
 		internal static void Invoke(MonoBehaviour mb, string method, float delay) { invokes.Add((mb, method, Time.time + delay)); }
-		internal static bool IsInvoking(MonoBehaviour mb, string method) { return invokes.Any(i => i.mb == mb && i.method == method); }
-		internal static void CancelInvoke(MonoBehaviour mb) { invokes.RemoveAll(i => i.mb == mb); }
 
 		internal static void QueueDestroy(Object o) {
 			if (!destroyQueue.Contains(o))

@@ -21,7 +21,6 @@ namespace UnityEngine {
 		public bool isDone { get { return done; } }
 		public float progress { get { return Volatile.Read(ref fraction); } }
 		public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
-		public AssetBundle assetBundle { get { return bytes == null ? null : AssetBundle.LoadFromMemory(bytes); } }
 
 		public WWW(string url) {
 			this.url = url;
@@ -69,7 +68,7 @@ namespace UnityEngine {
 			return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null;
 		}
 
-		public static AssetBundle LoadFromMemory(byte[] data) {
+		static AssetBundle LoadFromMemory(byte[] data) {
 			string content = Encoding.UTF8.GetString(data).Split('\n')[0].Trim();
 			Object main = Engine.LoadBundleContent(content);
 			return main == null ? null : new AssetBundle { main = main, name = content };

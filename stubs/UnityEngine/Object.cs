@@ -61,8 +61,6 @@ namespace UnityEngine {
 				Engine.QueueDestroy(obj);
 		}
 
-		public static void Destroy(Object obj, float delay) { Destroy(obj); }
-
 		public static void DontDestroyOnLoad(Object target) {
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null)
@@ -76,7 +74,6 @@ namespace UnityEngine {
 		internal bool active = true;
 		internal int scene;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -105,8 +102,6 @@ namespace UnityEngine {
 				return true;
 			}
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value) {
 			if (active == value)
@@ -152,18 +147,6 @@ namespace UnityEngine {
 			return found.ToArray();
 		}
 
-		public T GetComponentInChildren<T>() {
-			T own = GetComponent<T>();
-			if (own != null)
-				return own;
-			foreach (Transform child in transformRef.children) {
-				T found = child.gameObject.GetComponentInChildren<T>();
-				if (found != null)
-					return found;
-			}
-			return default(T);
-		}
-
 		/// <summary>Finds an active game object by name (or by a "parent/child" path).</summary>
 		public static GameObject Find(string name) {
 			foreach (GameObject go in Engine.ActiveObjects())
@@ -178,11 +161,6 @@ namespace UnityEngine {
 				if (go.tag == tag)
 					found.Add(go);
 			return found.ToArray();
-		}
-
-		public static GameObject FindWithTag(string tag) {
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		internal static string PathOf(GameObject go) {
@@ -200,11 +178,9 @@ namespace UnityEngine {
 		public Transform transform { get { return gameObjectRef.transformRef; } }
 		public override string name { get { return gameObjectRef.name; } set { gameObjectRef.name = value; } }
 		public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
-		public bool CompareTag(string t) { return gameObjectRef.tag == t; }
 		public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(); }
 	}
 
 	public class Behaviour : Component {
@@ -220,8 +196,6 @@ namespace UnityEngine {
 					Engine.EnabledChanged(mb);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return isEnabled && gameObjectRef.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour {
@@ -229,18 +203,9 @@ namespace UnityEngine {
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-		public Coroutine StartCoroutine(string methodName) {
-			MethodInfo m = Engine.FindMethod(GetType(), methodName);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
-
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null, false); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine, false); }
-		public void StopAllCoroutines() { Engine.StopCoroutine(this, null, null, true); }
+		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null); }
+		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
 		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-		public void CancelInvoke() { Engine.CancelInvoke(this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable {
@@ -346,17 +311,7 @@ namespace UnityEngine {
 			return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 d) { position += rotation * d; }
-		public void LookAt(Transform target) { LookAt(target.position); }
-
-		public void LookAt(Vector3 worldPosition) {
-			Vector3 dir = worldPosition - position;
-			if (dir.sqrMagnitude > 1e-10f)
-				rotation = Quaternion.LookRotation(dir);
-		}
 	}
 
 	/// <summary>The transform of interface objects; the anchored position is the local x and y.</summary>
@@ -401,18 +356,12 @@ namespace UnityEngine {
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
 	[AttributeUsage(AttributeTargets.All)]
 	public sealed class SerializeField : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute {
-		public RequireComponent(Type type) { }
-	}
 
 	/// <summary>Copies a game object with its children and components; references into the copied
 	/// hierarchy point at the copy, as the engine's Instantiate does.</summary>
@@ -443,7 +392,6 @@ namespace UnityEngine {
 		static GameObject CopyTree(GameObject o, Transform parent, Dictionary<Object, Object> map, List<(Component, Component)> pairs) {
 			GameObject c = new GameObject(o.name, o.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
 			c.tag = o.tag;
-			c.layer = o.layer;
 			c.active = o.active;
 			map[o] = c;
 			map[o.transform] = c.transform;

@@ -17,8 +17,6 @@ namespace UnityEngine.Events {
 			persistent.Add((target, methodName, argument));
 		}
 
-		public int GetPersistentEventCount() { return persistent.Count; }
-
 		protected void InvokePersistent(object eventArgument) {
 			foreach (var p in persistent.ToArray()) {
 				if (p.target == null)
@@ -53,8 +51,6 @@ namespace UnityEngine.Events {
 	public class UnityEvent : UnityEventBase {
 		List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 
 		public void Invoke() {
 			InvokePersistent(null);
@@ -66,7 +62,6 @@ namespace UnityEngine.Events {
 	public class UnityEvent<T0> : UnityEventBase {
 		List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 
 		public void Invoke(T0 arg) {
 			InvokePersistent(arg);
@@ -87,7 +82,6 @@ namespace UnityEngine.UI {
 	public class Text : Graphic {
 		public string text = "";
 		public Font font;
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic {
