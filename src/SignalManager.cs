@@ -45,9 +45,9 @@ public class SignalManager : MonoBehaviour {
 			while(signalCounter < routeSignal.Length - 1 && routeSignal[signalCounter].position < trainPos) {
 				signalCounter++;
 			}
-			// Station signals ahead stay red until their stop completes.
+			// Station signals ahead, past the start station's own, stay red until their stop completes.
 			foreach(Signal s in routeSignal) {
-				s.currentState = s.signalType == type.StP && s.position > trainPos ? state.red : state.green;
+				s.currentState = s.signalType == type.StP && s.position > trainPos + stopWindow + 1f ? state.red : state.green;
 			}
 			MissedStation = false;
 			warned = false;

@@ -20,6 +20,9 @@ public class StationTests : GameTest {
 		run = Run(70);
 		Assert.Contains("message: CAUTION AHEAD", run);
 		Assert.Contains("text signalText: " + Mathf.RoundToInt(Ahead(0).position - Game.signalManager.trainPos), Do("show"));
+		BeginCareer(1, 1);
+		Assert.DoesNotContain("message: WAIT FOR GREEN LIGHT", Do("click StartB", "slide accelerator 30") + Run(30));
+		Assert.Equal(0, Game.penaltyManager.signalP);
 	}
 
 	[Fact]
