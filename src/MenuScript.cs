@@ -1649,6 +1649,8 @@ public class MenuScript : MonoBehaviour {
 		fromCheck (fromCount);
 		toCount = PlayerPrefs.GetInt ("toQR");
 		toCheck (toCount);
+		weatherCheck (weatherCount);
+		timeCheck (timeCount);
 		for(int i=1; i<route.Length; i++) {
 			route[i].gameObject.GetComponent <Image>().color = menuUnsel;
 		}
@@ -2068,7 +2070,7 @@ public class MenuScript : MonoBehaviour {
 			accuracyScore += Game.completionManager.accuracy[i];
 		}
 		if(Game.completionManager.stoppedOnce) {
-			scenarioScore = (100 * (stationCount - firstStop)) / (totalStops);
+			scenarioScore = (100 * (stationCount - firstStop - (Game.completionManager.finalStation ? 0 : 1))) / (totalStops);
 		}else {
 			scenarioScore = 0;
 		}

@@ -3,10 +3,10 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The accelerator and the brakes: the accelerator sets the speed the train runs up to, the brakes
-/// bring it down (harder with the braking option on, hardest with the emergency brake). Speeds
-/// here are in the unit the options choose (km/h or mph); the train itself moves in units per
-/// second (SplineWalkerDistance.Speed[1]). Running off either end of the track crashes into the
-/// buffer.
+/// bring it down (harder with the braking option on, hardest with the emergency brake). The speed
+/// here is in the unit the options choose (km/h or mph), the applied speed in km/h as the limits
+/// table is; the train itself moves in units per second (SplineWalkerDistance.Speed[1]). Running
+/// off either end of the track crashes into the buffer.
 /// </summary>
 public class ThrottleManager : MonoBehaviour {
 	public float speed;
@@ -40,10 +40,10 @@ public class ThrottleManager : MonoBehaviour {
 		if(!Game.isRunning) {
 			return;
 		}
-		appliedSpeed = Mathf.Round(accelerator.value / 100f * maxSpeed * unitFactor / 3.6f);
+		appliedSpeed = Mathf.Round(accelerator.value / 100f * maxSpeed);
 		Game.inputController.accText.text = Mathf.RoundToInt(accelerator.value) + "%";
 		float current = SplineWalkerDistance.Speed[1];
-		float target = emergencyBrake ? 0 : appliedSpeed / unitFactor;
+		float target = emergencyBrake ? 0 : appliedSpeed / 3.6f;
 		if(current < target) {
 			current = Mathf.Min(target, current + acceleration * Time.deltaTime);
 		} else {

@@ -103,7 +103,8 @@ public class DrivingTests : GameTest {
 		Start();
 		Do("click closeLanguage", "click button3", "click optionButton2", "click unit0", "click braking0");
 		Do("key Escape", "key Escape", "click button0", "click careerTier1", "wait 1", "click Next", "wait 3");
-		Assert.Contains("text trainSpeedText: 47\n", Do("click StartB", "slide accelerator 25", "wait 30", "show"));
+		Assert.Contains("text trainSpeedText: 46.6\n", Do("click StartB", "slide accelerator 25", "wait 30", "show"));
+		Assert.Equal(75, Game.throttleManager.appliedSpeed);	// km/h, as the limits the tutorial compares it with
 		float from = Game.signalManager.trainPos;
 		Do("slide accelerator 0", "wait 60");
 		Assert.InRange(Game.signalManager.trainPos - from, 420f, 450f);

@@ -32,6 +32,7 @@ public class MenuTests : GameTest {
 		Assert.Contains("text button0Label: KARRIERE", Do("click German", "click closeLanguage", "show"));
 		Assert.Equal("TallLean", GameObject.Find("button0Label").GetComponent<Text>().font.name);
 		Assert.Contains("text NextLabel: WÄHLEN", Do("click button1", "show"));
+		Assert.Contains("text weatherValue: KLAR", Do("click Next", "show"));
 		Start();
 		Assert.Contains("text button1Label: SCHNELLES SPIEL", Do("show"));
 		Assert.Equal("German", PlayerPrefs.GetString("Language"));

@@ -113,6 +113,11 @@ public class StationTests : GameTest {
 		Assert.Contains("text finishValue: 0", end);
 		Assert.Contains("text scenarioValue: 0", end);
 		Assert.Equal(1, PlayerPrefs.GetInt("Tier0Scenario0"));
+		Start();
+		Do("click button1", "click Next", "click toP", "click Next", "wait 3", "click StartB");
+		DriveToStation();
+		Do("wait 3", "click DoorB", "wait 12", "click DoorB", "wait 12", "slide accelerator 100", "wait 120");
+		Assert.Contains("text scenarioValue: 50", Do("show"));
 	}
 
 	[Fact]
