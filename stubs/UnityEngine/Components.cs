@@ -5,8 +5,8 @@ using System.Linq;
 
 namespace UnityEngine {
 	public enum LightType { Spot, Directional, Point }
-	public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum FogMode { Exponential = 2, ExponentialSquared }
+	public enum TextAnchor { LowerCenter }
 
 	public struct LayerMask {
 		public int value;
@@ -86,7 +86,7 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake;
+		public bool loop;
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }
@@ -105,7 +105,7 @@ namespace UnityEngine {
 	public class MeshRenderer : Renderer { }
 
 	public class Collider : Component {
-		public bool enabled = true, isTrigger;
+		public bool enabled = true;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
@@ -126,7 +126,7 @@ namespace UnityEngine {
 	}
 
 	public class Rigidbody : Component {
-		public bool freezeRotation, isKinematic, useGravity = true;
+		public bool freezeRotation;
 	}
 
 	public class Canvas : Behaviour {

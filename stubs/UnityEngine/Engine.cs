@@ -73,7 +73,6 @@ namespace UnityEngine {
 
 		public static void Frame() {
 			Time.frameCount++;
-			Time.unscaledDeltaTime = FrameTime;
 			Time.deltaTime = FrameTime * Time.timeScale;
 			scaledTime += Time.deltaTime;
 			realTime += FrameTime;

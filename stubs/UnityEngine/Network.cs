@@ -9,7 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
-	public class WWW : IDisposable {
+	public class WWW {
 		static readonly HttpClient client = new HttpClient();
 		internal static int inFlight;
 		volatile bool done;
@@ -20,7 +20,6 @@ namespace UnityEngine {
 		public string error { get; private set; }
 		public bool isDone { get { return done; } }
 		public float progress { get { return Volatile.Read(ref fraction); } }
-		public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
 
 		public WWW(string url) {
 			this.url = url;
@@ -55,7 +54,6 @@ namespace UnityEngine {
 		}
 
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
-		public void Dispose() { }
 	}
 
 	/// <summary>A pack file is text whose first line names the object it holds.</summary>

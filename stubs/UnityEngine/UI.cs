@@ -61,7 +61,6 @@ namespace UnityEngine.Events {
 
 	public class UnityEvent<T0> : UnityEventBase {
 		List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
 
 		public void Invoke(T0 arg) {
 			InvokePersistent(arg);
@@ -95,7 +94,6 @@ namespace UnityEngine.UI {
 
 		public Image image {
 			get { return (targetGraphic ?? (targetGraphic = GetComponent<Image>())) as Image; }
-			set { targetGraphic = value; }
 		}
 	}
 
