@@ -106,18 +106,18 @@ namespace Player {
 				TouchPhase phase = i == 0 ? TouchPhase.Began : i > Steps ? TouchPhase.Ended : TouchPhase.Moved;
 				float moved = i == 0 || i > Steps ? 0 : delta;
 				Engine.SetTouches(
-					new Touch { fingerId = 0, position = centre - new Vector2(half, 0), deltaPosition = new Vector2(-moved, 0), phase = phase },
-					new Touch { fingerId = 1, position = centre + new Vector2(half, 0), deltaPosition = new Vector2(moved, 0), phase = phase });
+					new Touch { position = centre - new Vector2(half, 0), deltaPosition = new Vector2(-moved, 0), phase = phase },
+					new Touch { position = centre + new Vector2(half, 0), deltaPosition = new Vector2(moved, 0), phase = phase });
 				Engine.Frame();
 			}
 			Engine.SetTouches();
 		}
 
 		void Tap(Vector2 at) {
-			Engine.SetTouches(new Touch { position = at, phase = TouchPhase.Began, tapCount = 1 });
+			Engine.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
 			Engine.SetMouse(at, true);
 			Engine.Frame();
-			Engine.SetTouches(new Touch { position = at, phase = TouchPhase.Ended, tapCount = 1 });
+			Engine.SetTouches(new Touch { position = at, phase = TouchPhase.Ended });
 			Engine.SetMouse(at, false);
 			Engine.Frame();
 			Engine.SetTouches();

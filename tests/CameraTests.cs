@@ -6,6 +6,7 @@ using Xunit;
 /// they rest on.</summary>
 public class CameraTests : GameTest {
 	static CameraManager Cam { get { return Game.cameraManager; } }
+	static float[] At(Vector3 v) { return new[] { v.x, v.y, v.z }; }
 
 	/// <summary>Presses the camera button and returns the view it lands on.</summary>
 	int Press() {
@@ -39,14 +40,14 @@ public class CameraTests : GameTest {
 		Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { Press(), Press(), Press(), Press() });
 		Assert.Equal("CamPos3Main", Cam.smoothFollow.target.name);
 		Vector3 signal = Game.signalManager.routeSignal[Game.signalManager.signalCounter].transform.position;
-		Assert.Equal(signal + new Vector3(-4, 3, -7), Cam.mainCamera.transform.position);
+		Assert.Equal(At(signal + new Vector3(-4, 3, -7)), At(Cam.mainCamera.transform.position));
 		Assert.True(Cam.smoothLookAt.enabled);
 		DriveTo(signal.z + 310);
-		Assert.Equal(Game.signalManager.routeSignal[Game.signalManager.signalCounter].transform.position + new Vector3(-4, 3, -7), Cam.mainCamera.transform.position);
+		Assert.Equal(At(Game.signalManager.routeSignal[Game.signalManager.signalCounter].transform.position + new Vector3(-4, 3, -7)), At(Cam.mainCamera.transform.position));
 		Assert.Equal(new[] { 5, -1 }, new[] { Press(), Press() });
 		Vector3 before = Cam.mainCamera.transform.position - Cam.FirstCar.transform.position;
 		Do("drag 800 500 1200 500");
-		Assert.NotEqual(before, Cam.mainCamera.transform.position - Cam.FirstCar.transform.position);
+		Assert.NotEqual(At(before), At(Cam.mainCamera.transform.position - Cam.FirstCar.transform.position));
 		Assert.Equal(new[] { 0, 1 }, new[] { Press(), Press() });
 		BeginCareer(1, 0);
 		Assert.Equal(1, Cam.camCount);

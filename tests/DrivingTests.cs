@@ -13,7 +13,7 @@ public class DrivingTests : GameTest {
 		Assert.Contains("text trainSpeedText: 75\n", hud);
 		Assert.Contains("text accText: 25%", hud);
 		Assert.Contains("text timeText: 1:36", hud);
-		Assert.Contains("text distanceText: " + Mathf.RoundToInt(Game.stationDistance), hud);
+		Assert.Contains("text distanceText: " + Mathf.RoundToInt(Game.stationPos[1, 0, 2] - head.mDistance), hud);
 		Assert.InRange(head.mDistance - start, 400f, 420f);
 		Assert.Equal(length, head.mDistance - last.mDistance, 1);
 		Assert.Equal(last.mDistance, last.transform.position.z, 1);
@@ -30,8 +30,10 @@ public class DrivingTests : GameTest {
 		run = Run(45);
 		Assert.Contains("message: HIGH SPEED ZONE ENDS", run);
 		Assert.Equal(2, Game.penaltyManager.speedP);
+		Assert.Equal(20, Game.penaltyManager.totalPenalty);
 		Assert.Equal(80f, Game.throttleManager.limit);
-		Assert.Equal(new Color32(255, 0, 0, 255), (Color32)GameObject.Find("trainSpeedText").GetComponent<UnityEngine.UI.Text>().color);
+		Color32 shown = GameObject.Find("trainSpeedText").GetComponent<UnityEngine.UI.Text>().color;
+		Assert.Equal(new byte[] { 255, 0, 0 }, new[] { shown.r, shown.g, shown.b });
 	}
 
 	[Fact]
@@ -53,26 +55,13 @@ public class DrivingTests : GameTest {
 		BeginCareer(1, 0);
 		Do("click StartB", "slide accelerator 25", "wait 40");
 		float from = Game.signalManager.trainPos;
-		string run = Do("click BrakeB") + Run(10);
+		string run = Do("click BrakeB", "wait 0.1", "show") + Run(10);
 		Assert.Contains("message: EMERGENCY BRAKE APPLIED", run);
-		Assert.Equal(1, Game.penaltyManager.brakeP);
+		Assert.Contains("sound Sound brake", run);
+		Assert.Equal(new[] { 1, 20 }, new[] { Game.penaltyManager.brakeP, Game.penaltyManager.totalPenalty });
 		Assert.Equal(0f, SplineWalkerDistance.Speed[1]);
 		Assert.InRange(Game.signalManager.trainPos - from, 60f, 80f);
 		Assert.Contains("slider accelerator: 0", Do("show"));
-	}
-
-	[Fact]
-	public void ReverseWorksOnlyStandingAndTheBufferEndsTheRun() {
-		BeginCareer(1, 0);
-		Do("click StartB", "slide accelerator 10", "wait 5");
-		Assert.Contains("button ReverseB (not interactable)", Do("show"));
-		Do("slide accelerator 0", "wait 5");
-		Assert.Contains("button ReverseB\n", Do("show"));
-		string run = Do("click ReverseB", "slide accelerator 10") + Run(12);
-		Assert.Equal(-1, SplineWalkerDistance.mDir[2]);
-		Assert.Contains("message: CRASHED INTO BUFFER", run);
-		Run(3);
-		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	[Fact]

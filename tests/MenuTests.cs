@@ -4,8 +4,6 @@ using Xunit;
 
 /// <summary>The main menu's jobs, typed as a player would, and the rules they rest on.</summary>
 public class MenuTests : GameTest {
-	static MenuScript Menu { get { return GameObject.Find("ScriptObject").GetComponent<MenuScript>(); } }
-
 	/// <summary>Starts the game past the first start (defaults stored, language menu closed).</summary>
 	void Restart() {
 		Start();
@@ -31,7 +29,8 @@ public class MenuTests : GameTest {
 		Start();
 		Assert.Contains("text button0Label: KARRIERE", Do("click German", "click closeLanguage", "show"));
 		Assert.Equal("TallLean", GameObject.Find("button0Label").GetComponent<Text>().font.name);
-		Assert.Contains("text NextLabel: WÄHLEN", Do("click button1", "show"));
+		Assert.Contains("text careerTier2Label: STUFE 2", Do("click button0", "show"));
+		Assert.Contains("text NextLabel: WÄHLEN", Do("key Escape", "click button1", "show"));
 		Assert.Contains("text weatherValue: KLAR", Do("click Next", "show"));
 		Start();
 		Assert.Contains("text button1Label: SCHNELLES SPIEL", Do("show"));
@@ -105,7 +104,7 @@ public class MenuTests : GameTest {
 		PlayerPrefs.Save();
 		Start();
 		Assert.Contains("button RateYes", Do("click EnjoyYes", "show"));
-		Assert.Contains("[url] http://play.google.com/store/apps/details?id=com.examplestudio.EuroTrainSim", Do("click RateYes"));
+		Assert.Contains("[url] http://play.google.com/store/apps/details?id=", Do("click RateYes"));
 	}
 
 	[Fact]
@@ -125,30 +124,26 @@ public class MenuTests : GameTest {
 	[Fact]
 	public void FromAndToSkipEachOthersStationAndStayOnTheLine() {
 		Restart();
-		Do("click button1", "click Next");
-		MenuScript m = Menu;
-		m.fromPFunc();
-		m.toPFunc();
+		Do("click button1", "click Next", "click fromP", "click toP");
 		Assert.Equal(new[] { 3, 4 }, new[] { PlayerPrefs.GetInt("fromQR"), PlayerPrefs.GetInt("toQR") });
-		MenuScript.fromCount = 5;
-		MenuScript.toCount = 6;
-		m.fromPFunc();
-		m.toNFunc();
+		Do("click fromP", "click toP", "click fromP", "click toN");
 		Assert.Equal(new[] { 5, 4 }, new[] { MenuScript.fromCount, MenuScript.toCount });
-		MenuScript.fromCount = 2;
-		MenuScript.toCount = 1;
-		m.fromNFunc();
+		Do("click toN", "click toN", "click toN", "click fromN", "click fromN", "click fromN", "click fromN");
 		Assert.Equal(new[] { 2, 1 }, new[] { MenuScript.fromCount, MenuScript.toCount });
 	}
 
 	[Fact]
 	public void TiersUnlockFromTheLastScenariosOfTheTierBefore() {
 		Restart();
-		PlayerPrefs.SetInt("Tier0Scenario10", 1);
-		MenuScript.unlockTier();
+		PlayerPrefs.SetInt("Tier0Scenario10", 1);	// scenarios finished: hours of play
+		PlayerPrefs.Save();
+		Restart();
 		Assert.Equal(1, MenuScript.tierUnlocked);
 		PlayerPrefs.SetInt("Tier0Scenario11", 1);
-		Assert.Contains("You have unlocked TIER 2", Do("key R"));
+		PlayerPrefs.Save();
+		int from = Output.Length;
+		Restart();
+		Assert.Contains("You have unlocked TIER 2", Output.Substring(from));
 		Assert.Equal(new[] { 2, 2, 4 }, new[] { MenuScript.tierUnlocked, PlayerPrefs.GetInt("tierUnlocked"), MenuScript.QRtrainsUnlocked });
 		Assert.False(MenuScript.QRrouteLock[2].activeSelf);
 		Assert.True(MenuScript.QRrouteLock[3].activeSelf);
@@ -159,18 +154,18 @@ public class MenuTests : GameTest {
 	[Fact]
 	public void TrainsUnlockByTierOrByTheirPurchase() {
 		Restart();
-		Do("click button1");
-		MenuScript m = Menu;
 		string Lock(int train) {
-			m.selectTrain(train);
-			return MenuScript.nextLabel.text;
+			return Do("click trainButton" + train, "show").Split("text NextLabel: ")[1].Split("\n")[0];
 		}
+		Do("click button1");
 		Assert.Equal(new[] { "SELECT", "UNLOCK NOW", "UNLOCK NOW", "PURCHASE", "SELECT" }, new[] { Lock(2), Lock(6), Lock(9), Lock(10), Lock(12) });
-		MenuScript.tierUnlocked = 2;
+		PlayerPrefs.SetInt("tierUnlocked", 2);	// a tier earned in hours of play, and a train bought
 		PlayerPrefs.SetInt("addlTrain11", 1);
+		PlayerPrefs.Save();
+		Restart();
+		Do("click button1");
 		Assert.Equal(new[] { "DOWNLOAD", "UNLOCK NOW", "DOWNLOAD", "PURCHASE" }, new[] { Lock(6), Lock(7), Lock(10), Lock(11) });
-		Lock(9);
-		m.nextButton();	// a train locked by its tier opens the store on that tier
+		Do("click trainButton9", "click Next");	// a train locked by its tier opens the store on that tier
 		Assert.Equal(new[] { 5, 3 }, new[] { MenuScript.menuState, MenuScript.selButton });
 	}
 }

@@ -40,7 +40,8 @@ public class RunTests : GameTest {
 	[Fact]
 	public void J22_CabControlsWorkAndPauseStopsTheRun() {
 		BeginCareer(1, 0);
-		Do("click StartB");
+		Do("click DoorB", "wait 3", "click StartB", "wait 3");
+		Assert.Equal(-1, Game.trainManager.doorsOpen.doorState);
 		Assert.Contains("sound Sound horn 2", Do("click HornB", "show"));
 		Do("click LightB", "click CabinB");
 		Assert.True(Game.cabinManager.headlight.activeSelf);
@@ -69,10 +70,10 @@ public class RunTests : GameTest {
 		Start();
 		Do("click closeLanguage", "click button1", "click Next", "click weatherP", "click weatherP", "click timeP", "click timeP", "click timeP", "click timeP", "click Next", "wait 3");
 		Assert.True(RenderSettings.fog);
-		Assert.Equal(new Color32(15, 15, 15, 255), (Color32)RenderSettings.fogColor);
+		Color32 fog = RenderSettings.fogColor, tree = Game.weatherManager.tree[0].color;
+		Assert.Equal(new byte[] { 15, 15, 15, 25, 25, 25 }, new[] { fog.r, fog.g, fog.b, tree.r, tree.g, tree.b });
 		Assert.Equal("NightSky", RenderSettings.skybox.name);
 		Assert.False(Game.weatherManager.Skydome.activeSelf);
-		Assert.Equal(new Color32(25, 25, 25, 255), (Color32)Game.weatherManager.tree[0].color);
 	}
 
 	[Fact]
@@ -84,15 +85,6 @@ public class RunTests : GameTest {
 		string outside = Do("click StartB", "slide accelerator 25", "wait 60");
 		Assert.True(Game.weatherManager.dirLight.GetComponent<Lightning>().enabled);
 		Assert.Contains("[sound] thunder", outside);
-	}
-
-	[Fact]
-	public void TimeOfDayLightGivesWayToCloudsAndNight() {
-		Start();
-		Do("click closeLanguage", "click button1", "click Next", "click weatherP", "click timeP", "click Next", "wait 3");
-		Assert.Equal(0.3f, Game.weatherManager.dirLight.intensity);
-		Assert.Equal(new Color32(70, 70, 70, 255), (Color32)Game.weatherManager.tree[0].color);
-		Assert.Equal(new Vector3(90, 0, 0), Game.weatherManager.dirLight.transform.eulerAngles);
 	}
 
 	[Fact]

@@ -10,16 +10,18 @@ public class StationTests : GameTest {
 	public void J18_SignalsWarnAheadAndARedOnePassedIsPenalised() {
 		BeginCareer(1, 2);
 		Do("click StartB");
+		// Route 1's signals: one 800 past a station, one 600 before the next (at 2500) and its stop signal 15 past it.
+		Assert.Equal(new[] { 900f, 1900f, 2515f }, new[] { Ahead(0).position, Ahead(1).position, Ahead(2).position });
 		Assert.Equal(new[] { state.green, state.yellow, state.red }, new[] { Ahead(0).currentState, Ahead(1).currentState, Ahead(2).currentState });
 		Assert.True(Ahead(2).transform.FindChild("Red").gameObject.activeSelf);
-		Game.signalManager.ChangeSignalState(Game.signalManager.signalCounter, state.red);
-		string run = Do("slide accelerator 25") + Run(60);
-		Assert.Contains("message: WAIT FOR GREEN LIGHT", run);
-		Assert.Contains("message: BROKE SIGNAL", run);
-		Assert.Equal(1, Game.penaltyManager.signalP);
-		run = Run(70);
+		Assert.Contains("text signalText: 772", Do("show"));	// the head stands at 128.4
+		string run = Do("slide accelerator 34") + Run(210);
 		Assert.Contains("message: CAUTION AHEAD", run);
-		Assert.Contains("text signalText: " + Mathf.RoundToInt(Ahead(0).position - Game.signalManager.trainPos), Do("show"));
+		Assert.Contains("message: WAIT FOR GREEN LIGHT", run);
+		Assert.Contains("message: STATION MISSED", run);
+		Assert.Contains("message: BROKE SIGNAL", run);	// the next station's, with the missed one still to reach
+		Assert.Equal(new[] { 1, 1 }, new[] { Game.penaltyManager.stationP, Game.penaltyManager.signalP });
+		Assert.Equal(80 + 10 * Game.penaltyManager.speedP, Game.penaltyManager.totalPenalty);
 		BeginCareer(1, 1);
 		Assert.DoesNotContain("message: WAIT FOR GREEN LIGHT", Do("click StartB", "slide accelerator 30") + Run(30));
 		Assert.Equal(0, Game.penaltyManager.signalP);
@@ -28,21 +30,25 @@ public class StationTests : GameTest {
 	[Fact]
 	public void J19_AStopScoresBoardsPassengersAndClearsTheSignal() {
 		BeginCareer(1, 2);
-		string stop = Do("click StartB") + DriveToStation() + Run(10);
+		string stop = Do("click StartB") + DriveToStation(34) + Run(10);
 		Assert.Contains("message: REACHED : Calatayud", stop);
-		Assert.Matches("message: (EXCELLENT|GOOD|AVERAGE) ACCURACY\n", stop);
-		Assert.Matches("message: (EARLY ARRIVAL|GOOD TIMING|PERFECT TIMING|LATE ARRIVAL)\n", stop);
+		// 3.7 short of Calatayud's mark at 2500, with 16.4 s of the leg's 126 left: 100 - 3 and 100 - (16 - 10).
+		Assert.Equal(2496.3f, Game.signalManager.trainPos, 1);
+		Assert.Contains("message: EXCELLENT ACCURACY", stop);
+		Assert.Contains("message: PERFECT TIMING", stop);
+		Assert.Equal(new[] { 97, 94 }, new[] { Game.completionManager.accuracy[2], Game.completionManager.timeliness[2] });
+		Assert.Equal(16.4f, Game.timingManager.timeLeft, 1);	// the clock stopped with the train
 		Assert.Equal(new[] { 2, 3, 7 }, new[] { Game.stCamCount, Game.stCount, Game.cameraManager.camCount });
 		Signal exit = Ahead(0);
 		Assert.Equal(state.red, exit.currentState);
 		Do("key O");
 		Run(12);
-		int waiting = 0;
 		foreach (Transform p in GameObject.Find("PlatformA2").transform)
-			waiting += p.gameObject.activeSelf ? 1 : 0;
-		Assert.InRange(waiting, 0, 11);
+			Assert.False(p.gameObject.activeSelf);
 		Assert.True(Game.completionManager.loadPeople);
-		string leave = Do("click DoorB") + Run(12);
+		string leave = Do("click DoorB") + Run(1.5f);
+		Assert.Equal(4.4f, Game.timingManager.timeLeft, 1);	// then spins down, 2 s a tenth
+		leave += Run(10);
 		Assert.Equal(-1, Game.trainManager.doorsOpen.doorState);
 		Assert.Equal(state.green, exit.currentState);
 		Assert.Contains("message: NEXT STOP : Zaragoza-Delicias", leave);
@@ -107,8 +113,11 @@ public class StationTests : GameTest {
 	[Fact]
 	public void AFailedRunScoresNoFinishAndCompletesNothing() {
 		BeginCareer(1, 0);
-		Do("click StartB", "click ReverseB", "slide accelerator 10");
-		string end = Run(15) + Do("wait 8", "show");
+		Assert.Contains("button ReverseB (not interactable)", Do("click StartB", "slide accelerator 10", "wait 5", "show"));
+		Assert.Contains("button ReverseB\n", Do("slide accelerator 0", "wait 5", "show"));
+		string end = Do("click ReverseB", "slide accelerator 10") + Run(15);
+		Assert.Equal(-1, SplineWalkerDistance.mDir[2]);
+		end += Do("wait 8", "show");
 		Assert.Contains("message: CRASHED INTO BUFFER", end);
 		Assert.Contains("text finishValue: 0", end);
 		Assert.Contains("text scenarioValue: 0", end);
@@ -123,9 +132,12 @@ public class StationTests : GameTest {
 	[Fact]
 	public void XpOverflowCarriesIntoTheNextLevel() {
 		Start();
+		Do("click closeLanguage");
 		PlayerPrefs.SetInt("careerLevel", 1);
 		PlayerPrefs.SetInt("previousTotal", 350);
-		Do("click closeLanguage", "click button0", "click careerTier1", "wait 1", "click Next", "wait 3", "click StartB");
+		PlayerPrefs.Save();
+		Start();
+		Do("click button0", "click careerTier1", "wait 1", "click Next", "wait 3", "click StartB");
 		DriveToStation();
 		Run(10);
 		Do("wait 10");
@@ -155,13 +167,15 @@ public class StationTests : GameTest {
 	[Fact]
 	public void J30_FreeRoamHasNoStationHudAndExitsToTheMenu() {
 		Start();
-		Do("click closeLanguage", "click button1", "click Next", "click freeRoam", "click Next", "wait 3");
+		Do("click closeLanguage", "click button1", "click Next", "click toP", "click freeRoam", "click Next", "wait 3");
 		string hud = Do("click StartB", "show");
 		Assert.Contains("button freeRoamExit", hud);
 		Assert.DoesNotContain("signalText", hud);
 		Assert.DoesNotContain("timeText", hud);
 		Assert.DoesNotContain("distanceText", hud);
 		Assert.Contains("text trainSpeedText", hud);
+		Do("slide accelerator 34", "wait 120");
+		Assert.Equal(3, Game.stCount);	// Calatayud, run through, is left behind
 		Do("click freeRoamExit", "wait 1");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}

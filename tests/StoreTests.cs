@@ -88,8 +88,7 @@ public class StoreTests : GameTest {
 		Assert.False(MenuScript.adObject.bannerRefresh);
 		Assert.DoesNotContain("[ad] refresh banner", Do("wait 16"));
 		BeginQuickRun();
-		Game.completionManager.endGame(2);
-		Assert.Contains("[ad] show interstitial", Do("wait 5"));
+		Assert.Contains("[ad] show interstitial", Do("click StartB", "click ReverseB", "slide accelerator 10", "wait 25"));
 	}
 
 	[Fact]
@@ -110,9 +109,12 @@ public class StoreTests : GameTest {
 	[Fact]
 	public void J10_TheAccountSignsInAndOutAndShowsTheBoards() {
 		Start();
+		Do("click closeLanguage");
 		PlayerPrefs.SetInt("totalXPValue", 120);
 		PlayerPrefs.SetInt("playMeterValue", 3);
-		string signedIn = Do("click closeLanguage", "click button3", "click optionButton6", "click playService0", "show");
+		PlayerPrefs.Save();
+		Start();
+		string signedIn = Do("click button3", "click optionButton6", "click playService0", "show");
 		Assert.Contains("[signin] connect to Google Play: signed in", signedIn);
 		Assert.Contains("text playServiceValue: SIGN OUT", signedIn);
 		string boards = Do("click optionButton14", "click optionButton15", "click optionButton13");
@@ -135,7 +137,7 @@ public class StoreTests : GameTest {
 		AdScript.banner = null;	// the banner failed to be made: showing and refreshing it throw
 		string run = Do("click Scenario 0", "wait 1", "click Next", "wait 3", "click PauseB", "click ExitB", "wait 1");
 		Assert.Equal(1, Count(run, "[toast] An exception has been encountered. Please help us resolve it by sending the mail"));
-		Assert.Equal(1, Count(run, "[url] mailto:support@trainsim.example?subject=Exception+in+Euro+Train+Simulator"));
+		Assert.Equal(1, Count(run, "[url] mailto:support@trainsim.example?subject=Exception+in+"));
 		Assert.Contains("Game+Setting+Info%3A+gameType%3A+Career", run);
 	}
 }

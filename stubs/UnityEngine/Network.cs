@@ -15,7 +15,7 @@ namespace UnityEngine {
 		volatile bool done;
 		float fraction;
 
-		public string url { get; private set; }
+		readonly string url;
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return done; } }

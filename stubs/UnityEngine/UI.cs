@@ -6,7 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine.Events {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
 	/// <summary>Listeners added in code, and the persistent calls a scene sets up (a target object,
 	/// the name of its public method and an optional argument), which Instantiate points at the copy.</summary>
@@ -60,12 +59,8 @@ namespace UnityEngine.Events {
 	}
 
 	public class UnityEvent<T0> : UnityEventBase {
-		List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
 		public void Invoke(T0 arg) {
 			InvokePersistent(arg);
-			foreach (UnityAction<T0> a in listeners.ToArray())
-				a(arg);
 		}
 	}
 }
