@@ -6,7 +6,7 @@ using System.IO;
 namespace Player {
 	public static class Program {
 		public static int Main(string[] args) {
-			string data = Path.Combine(Path.GetTempPath(), "trainsim-data");
+			string data = Path.Combine(Path.GetTempPath(), "driving-data");
 			for (int i = 0; i + 1 < args.Length; i++)
 				if (args[i] == "--data")
 					data = args[i + 1];

@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>Each test starts the game afresh, as the player does, on a new data folder, and reads
 /// what it prints.</summary>
 public abstract class GameTest : IDisposable {
-	protected readonly string Data = Path.Combine(Path.GetTempPath(), "trainsim-test-" + Guid.NewGuid().ToString("N"));
+	protected readonly string Data = Path.Combine(Path.GetTempPath(), "driving-test-" + Guid.NewGuid().ToString("N"));
 	readonly StringWriter output = new StringWriter();
 	Player.Host host;
 
