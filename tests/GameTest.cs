@@ -21,6 +21,17 @@ public abstract class GameTest : IDisposable {
 	/// <summary>Starts the program (scene 0) on this test's data folder.</summary>
 	protected void Start() { host = new Player.Host(Data); }
 
+	/// <summary>Starts the game past its first start with progress that takes hours of play stored
+	/// in the prefs before the start.</summary>
+	protected void StartWith(params (string name, int value)[] prefs) {
+		Start();
+		Do("click closeLanguage");
+		foreach (var (name, value) in prefs)
+			PlayerPrefs.SetInt(name, value);
+		PlayerPrefs.Save();
+		Start();
+	}
+
 	/// <summary>Runs player commands and returns what they printed.</summary>
 	protected string Do(params string[] commands) {
 		int from = output.GetStringBuilder().Length;

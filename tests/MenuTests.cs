@@ -39,11 +39,7 @@ public class MenuTests : GameTest {
 
 	[Fact]
 	public void J3_CareerCardsFollowThePrefsAndASwipeShowsTheLockedTier() {
-		Restart();
-		PlayerPrefs.SetInt("Tier0Scenario0", 2);
-		PlayerPrefs.SetInt("BestScoreT0S0", 345);
-		PlayerPrefs.Save();
-		Restart();
+		StartWith(("Tier0Scenario0", 2), ("BestScoreT0S0", 345));
 		string cards = Do("click button0", "click careerTier1", "wait 1", "click Scenario 1", "wait 1", "show");
 		Assert.Contains("text scenarioText: Scenario 1\ntext scoreText: 345 XP", cards);
 		Assert.Contains("text scenarioText: Scenario 2\ntext Playable: PLAY", cards);
@@ -134,15 +130,10 @@ public class MenuTests : GameTest {
 
 	[Fact]
 	public void TiersUnlockFromTheLastScenariosOfTheTierBefore() {
-		Restart();
-		PlayerPrefs.SetInt("Tier0Scenario10", 1);	// scenarios finished: hours of play
-		PlayerPrefs.Save();
-		Restart();
+		StartWith(("Tier0Scenario10", 1));
 		Assert.Equal(1, MenuScript.tierUnlocked);
-		PlayerPrefs.SetInt("Tier0Scenario11", 1);
-		PlayerPrefs.Save();
 		int from = Output.Length;
-		Restart();
+		StartWith(("Tier0Scenario11", 1));
 		Assert.Contains("You have unlocked TIER 2", Output.Substring(from));
 		Assert.Equal(new[] { 2, 2, 4 }, new[] { MenuScript.tierUnlocked, PlayerPrefs.GetInt("tierUnlocked"), MenuScript.QRtrainsUnlocked });
 		Assert.False(MenuScript.QRrouteLock[2].activeSelf);
@@ -159,10 +150,7 @@ public class MenuTests : GameTest {
 		}
 		Do("click button1");
 		Assert.Equal(new[] { "SELECT", "UNLOCK NOW", "UNLOCK NOW", "PURCHASE", "SELECT" }, new[] { Lock(2), Lock(6), Lock(9), Lock(10), Lock(12) });
-		PlayerPrefs.SetInt("tierUnlocked", 2);	// a tier earned in hours of play, and a train bought
-		PlayerPrefs.SetInt("addlTrain11", 1);
-		PlayerPrefs.Save();
-		Restart();
+		StartWith(("tierUnlocked", 2), ("addlTrain11", 1));	// a tier earned, and a train bought
 		Do("click button1");
 		Assert.Equal(new[] { "DOWNLOAD", "UNLOCK NOW", "DOWNLOAD", "PURCHASE" }, new[] { Lock(6), Lock(7), Lock(10), Lock(11) });
 		Do("click trainButton9", "click Next");	// a train locked by its tier opens the store on that tier

@@ -131,12 +131,7 @@ public class StationTests : GameTest {
 
 	[Fact]
 	public void XpOverflowCarriesIntoTheNextLevel() {
-		Start();
-		Do("click closeLanguage");
-		PlayerPrefs.SetInt("careerLevel", 1);
-		PlayerPrefs.SetInt("previousTotal", 350);
-		PlayerPrefs.Save();
-		Start();
+		StartWith(("careerLevel", 1), ("previousTotal", 350));
 		Do("click button0", "click careerTier1", "wait 1", "click Next", "wait 3", "click StartB");
 		DriveToStation();
 		Run(10);

@@ -108,12 +108,7 @@ public class StoreTests : GameTest {
 
 	[Fact]
 	public void J10_TheAccountSignsInAndOutAndShowsTheBoards() {
-		Start();
-		Do("click closeLanguage");
-		PlayerPrefs.SetInt("totalXPValue", 120);
-		PlayerPrefs.SetInt("playMeterValue", 3);
-		PlayerPrefs.Save();
-		Start();
+		StartWith(("totalXPValue", 120), ("playMeterValue", 3));
 		string signedIn = Do("click button3", "click optionButton6", "click playService0", "show");
 		Assert.Contains("[signin] connect to Google Play: signed in", signedIn);
 		Assert.Contains("text playServiceValue: SIGN OUT", signedIn);
