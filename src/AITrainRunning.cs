@@ -131,7 +131,8 @@ public class AITrainRunning : MonoBehaviour {
 					alterSpeed ();
 				}
 			}
-		} catch (System.Exception) {
+		} catch (System.Exception e) {
+			PluginManager.handleException (e.StackTrace.ToString ());
 		}
 	}
 

@@ -175,8 +175,8 @@ public class BoundsManager : MonoBehaviour
         else if (boundState == boundStates.tunnel)
         {
             rainStatus(false);
-            tunnelStatus(true);
             insideUGStation();
+            tunnelStatus(true);
         }
     }
 

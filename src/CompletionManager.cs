@@ -120,7 +120,7 @@ public class CompletionManager : MonoBehaviour
             Game.cabinManager.doorB.gameObject.SetActive(false);
             yield return new WaitForSeconds(7f);
             endGame(1);
-            yield return null;
+            yield break;
         }
         Game.cabinManager.doorB.gameObject.SetActive(true);
         // Waits until a door opening starts, then allows at least 8 s of boarding before it checks

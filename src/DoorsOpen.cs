@@ -208,7 +208,8 @@ public class DoorsOpen : MonoBehaviour
         try
         {
             // Sets the intermediate state and refreshes the cabin UI before any door starts
-            // moving.
+            // moving; a close still running is stopped first.
+            StopAllCoroutines();
             doorState = 0;
             if (gameObject.tag != "DummyTrain")
             {
@@ -289,7 +290,8 @@ public class DoorsOpen : MonoBehaviour
     {
         try
         {
-
+            // An opening still running is stopped first, so the doors close from where they are.
+            StopAllCoroutines();
             doorState = 0;
             if (gameObject.tag != "DummyTrain")
             {
@@ -330,12 +332,12 @@ public class DoorsOpen : MonoBehaviour
     {
         try
         {
-            // Every DoorsOpen instance reacts to these keys, dummy trains included.
-            if (Input.GetKeyUp(KeyCode.O))
+            // Only the player's train reacts to these keys; AI trains open their doors at their stops.
+            if (gameObject.tag != "DummyTrain" && Input.GetKeyUp(KeyCode.O))
             {
                 openDoors();
             }
-            if (Input.GetKeyUp(KeyCode.C))
+            if (gameObject.tag != "DummyTrain" && Input.GetKeyUp(KeyCode.C))
             {
                 closeDoors();
             }

@@ -93,7 +93,7 @@ public class DummySoundManager : MonoBehaviour
         if (trainSpeed < 4)
         {
             // Below 4, all creep loops are silenced.
-            if (too_slow_s.isPlaying)
+            if (too_slow_s.isPlaying || slow_s.isPlaying || medium_s.isPlaying || fast_s.isPlaying)
             {
                 too_slow_s.Stop();
                 slow_s.Stop();

@@ -968,12 +968,12 @@ public class MenuScript : MonoBehaviour {
 		}
 		
 		if(menuState == 0 && Input.GetKeyDown(KeyCode.Escape)) {
-			var seconds = (long) (Time.realtimeSinceStartup / 60);
+			var seconds = (long) Time.realtimeSinceStartup;
 			AndroidGoogleAnalytics.instance.SendTiming ("Full Session", seconds);
 			Application.Quit();
 		}
 		
-		if(Input.GetKey(KeyCode.Escape)) {
+		if(Input.GetKeyDown(KeyCode.Escape)) {
 			backButton ();
 		}
 		if(menuState == 2 || menuState == 3) {
@@ -2012,7 +2012,7 @@ public class MenuScript : MonoBehaviour {
 	
 	public static string MyEscapeURL(string url) {
 		string returnValue = WWW.EscapeURL(url);
-		returnValue.Replace(" ", " ");
+		returnValue = returnValue.Replace("+", "%20");
 		return returnValue;
 	}
 
@@ -2116,8 +2116,8 @@ public class MenuScript : MonoBehaviour {
 				PluginManager.submitScore (PlayerPrefs.GetInt ("totalXPValue"), leaderboardIDs[AdScript.platform, gameType]);
 				completeScenario(LevelManagement.tier, LevelManagement.scenario);
 			}else {
-				//challenge
-				PluginManager.submitScore(PlayerPrefs.GetInt("playMeterValue"), leaderboardIDs[AdScript.platform, gameType]);
+				//challenge: playMeterCalculation adds this run to the count after the submit
+				PluginManager.submitScore(PlayerPrefs.GetInt("playMeterValue") + 1, leaderboardIDs[AdScript.platform, gameType]);
 			}
 		}
 		tXPValue.text = string.Empty + totalScore;
@@ -2202,7 +2202,7 @@ public class MenuScript : MonoBehaviour {
 	}
 	
 	public static void unlockTier() {
-		for(int i=11; i<15; i++) {
+		for(int i=10; i<15; i++) {
 			if(PlayerPrefs.GetInt ("tierUnlocked") == 1) {
 				Debug.Log ("2");
 				if(PlayerPrefs.GetInt ("Tier0Scenario" + i) == 1 || PlayerPrefs.GetInt("Tier0Scenario" + i) == 2) {

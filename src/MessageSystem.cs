@@ -141,8 +141,8 @@ public class MessageSystem : MonoBehaviour
 			}
 			if (helpRequired)
 				HelpUpdate ();
-			// H steps through the tutorial entries in order, starting at 31.
-			if (Input.GetKeyDown (KeyCode.H)) {
+			// H steps through the tutorial entries in order, from 31 to the last one, 41.
+			if (Input.GetKeyDown (KeyCode.H) && kind [count] != null) {
 				messageQueue (count);
 				count++;
 			}

@@ -24,8 +24,8 @@ public class MouseOrbit : MonoBehaviour {
 	{
 		var angles = transform.eulerAngles;
 		// Starts 45 and 30 degrees off the camera's own angles.
-		x = angles.x + 45 ;
-		y = angles.y + 30;
+		x = angles.y + 45 ;
+		y = angles.x + 30;
 		
 		// Make the rigid body not change rotation
 		if( GetComponent<Rigidbody>() != null )

@@ -78,6 +78,9 @@ public class ResourcesManager : MonoBehaviour {
 
 		if(data.success) {
 			StartCoroutine(loadingAssets(data.asset));
+		} else {
+			Game.inputController.loadingMenu.SetActive(false);
+			Game.cameraManager.mainCamera.GetComponent<AudioListener>().enabled = true;
 		}
 	}
 	
@@ -127,6 +130,7 @@ public class ResourcesManager : MonoBehaviour {
 					assetLoading = false;
 				}
 			}
+			assetLoading = false;
 		} catch (System.Exception e) {
 			PluginManager.handleException((e.StackTrace).ToString ());
 		}

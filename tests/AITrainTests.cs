@@ -56,6 +56,8 @@ public class AITrainTests : GameTest {
 		Assert.InRange(Ahead(Spawn(ai)), 950, 2000);
 		Assert.True(Vector3.Dot(head.transform.forward, Player.forward) < -0.99f);
 		Assert.Contains("sound DummySoundObject(Clone) dummy 2 loop", Do("show"));
+		Do("key O", "wait 3");	// the O key opens the player's doors, not a passing train's
+		Assert.Equal(new[] { 1, -1 }, new[] { Game.trainManager.doorsOpen.doorState, ai.GetComponent<DoorsOpen>().doorState });
 		// the first station at least 200 ahead on its spline: the player's own, Madrid Atocha
 		WaitFor(() => ai.state == Stopped, "5", 30);
 		Assert.Equal(0f, Speed(ai));

@@ -130,10 +130,10 @@ public class MenuTests : GameTest {
 
 	[Fact]
 	public void TiersUnlockFromTheLastScenariosOfTheTierBefore() {
-		StartWith(("Tier0Scenario10", 1));
+		StartWith(("Tier0Scenario9", 1));
 		Assert.Equal(1, MenuScript.tierUnlocked);
 		int from = Output.Length;
-		StartWith(("Tier0Scenario11", 1));
+		StartWith(("Tier0Scenario10", 1));	// ten scenarios done
 		Assert.Contains("You have unlocked TIER 2", Output.Substring(from));
 		Assert.Equal(new[] { 2, 2, 4 }, new[] { MenuScript.tierUnlocked, PlayerPrefs.GetInt("tierUnlocked"), MenuScript.QRtrainsUnlocked });
 		Assert.False(MenuScript.QRrouteLock[2].activeSelf);

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +15,15 @@ public class RunTests : GameTest {
 		Assert.Contains("text loadingText: LOADING ", loading);
 		string loaded = Do("wait 2", "show");
 		Assert.DoesNotContain("loadingText", loaded);
+		Assert.True(Game.cameraManager.mainCamera.GetComponent<AudioListener>().enabled);
+		// damaged packs load nothing, and the run starts without what they hold
+		File.WriteAllText(Path.Combine(Data, "Tier2Trains.pack"), "damaged");
+		File.WriteAllText(Path.Combine(Data, "Route2Environment.pack"), "damaged");
+		PlayerPrefs.SetInt("tierUnlocked", 2);
+		PlayerPrefs.Save();
+		Start();
+		Do("wait 1", "click button1", "click Next", "click tier2", "click Next", "wait 3");
+		Assert.False(Game.inputController.loadingMenu.activeSelf);
 		Assert.True(Game.cameraManager.mainCamera.GetComponent<AudioListener>().enabled);
 	}
 
@@ -42,6 +53,11 @@ public class RunTests : GameTest {
 		BeginCareer(1, 0);
 		Do("click DoorB", "wait 3", "click StartB", "wait 3");
 		Assert.Equal(-1, Game.trainManager.doorsOpen.doorState);
+		DoorsOpen doors = Game.trainManager.doorsOpen;
+		float[] shut = Array.ConvertAll(doors.door, d => d.transform.localPosition.z);
+		Do("key O", "wait 0.5", "key C", "wait 4");	// closed while still opening
+		Assert.Equal(-1, doors.doorState);
+		Assert.Equal(shut, Array.ConvertAll(doors.door, d => d.transform.localPosition.z));
 		Assert.Contains("sound Sound horn 2", Do("click HornB", "show"));
 		Do("click LightB", "click CabinB");
 		Assert.True(Game.cabinManager.headlight.activeSelf);

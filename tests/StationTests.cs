@@ -103,7 +103,7 @@ public class StationTests : GameTest {
 		Start();
 		Do("click closeLanguage", "click button3", "click optionButton6", "click playService0", "key Escape", "key Escape", "click button1", "click Next", "click Next", "wait 3");
 		string end = Do("click StartB") + DriveToStation() + Run(10) + Do("wait 5", "show");
-		Assert.Contains("[leaderboard] submit score 0 to leaderboard LEADERBOARD_ID_SIM_COMPLETED", end);
+		Assert.Contains("[leaderboard] submit score 1 to leaderboard LEADERBOARD_ID_SIM_COMPLETED", end);
 		Assert.Contains("text playMeterValue: 1", end);
 		Assert.Equal(1, PlayerPrefs.GetInt("playMeterValue"));
 		Do("click debriefNext");
@@ -148,6 +148,7 @@ public class StationTests : GameTest {
 		string hints = Do("click StartB") + Run(12);
 		Assert.Contains("message: PUSH ACCELERATOR UP TO MOVE TRAIN", hints);
 		Assert.Contains("message: STOP THE TRAIN WHEN DISTANCE IS LESS THAN 15", Do("key H") + Run(4) + Do("key H", "key H", "key H", "key H", "key H", "key H") + Run(30));
+		Assert.DoesNotContain("[exception]", Do("key H", "key H", "key H", "key H", "key H") + Run(40));	// H past the last hint, 41
 		Start();
 		Do("click button3", "click optionButton1", "click hint0", "key Escape", "key Escape", "click button0", "click careerTier1", "wait 1", "click Next", "wait 3");
 		Assert.Contains("button skipHelp", Do("show"));

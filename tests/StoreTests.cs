@@ -132,7 +132,7 @@ public class StoreTests : GameTest {
 		AdScript.banner = null;	// the banner failed to be made: showing and refreshing it throw
 		string run = Do("click Scenario 0", "wait 1", "click Next", "wait 3", "click PauseB", "click ExitB", "wait 1");
 		Assert.Equal(1, Count(run, "[toast] An exception has been encountered. Please help us resolve it by sending the mail"));
-		Assert.Equal(1, Count(run, "[url] mailto:support@trainsim.example?subject=Exception+in+"));
-		Assert.Contains("Game+Setting+Info%3A+gameType%3A+Career", run);
+		Assert.Equal(1, Count(run, "[url] mailto:support@trainsim.example?subject=Exception%20in%20"));
+		Assert.Contains("Game%20Setting%20Info%3A%20gameType%3A%20Career", run);
 	}
 }

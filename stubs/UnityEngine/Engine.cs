@@ -254,6 +254,12 @@ namespace UnityEngine {
 			return co;
 		}
 
+		internal static void StopAllCoroutines(MonoBehaviour owner) {
+			foreach (Coroutine c in coroutines)
+				if (c.owner == owner)
+					c.done = true;
+		}
+
 		internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine) {
 			foreach (Coroutine c in coroutines)
 				if (c.owner == owner && ((co != null && c == co) || (routine != null && c.routine == routine)))

@@ -204,6 +204,7 @@ namespace UnityEngine {
 
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
+		public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
 		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 	}
 
