@@ -333,11 +333,13 @@ public class DoorsOpen : MonoBehaviour
         try
         {
             // Only the player's train reacts to these keys; AI trains open their doors at their stops.
-            if (gameObject.tag != "DummyTrain" && Input.GetKeyUp(KeyCode.O))
+            if (gameObject.tag == "DummyTrain")
+                return;
+            if (Input.GetKeyUp(KeyCode.O))
             {
                 openDoors();
             }
-            if (gameObject.tag != "DummyTrain" && Input.GetKeyUp(KeyCode.C))
+            if (Input.GetKeyUp(KeyCode.C))
             {
                 closeDoors();
             }

@@ -254,15 +254,9 @@ namespace UnityEngine {
 			return co;
 		}
 
-		internal static void StopAllCoroutines(MonoBehaviour owner) {
+		internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine, bool all) {
 			foreach (Coroutine c in coroutines)
-				if (c.owner == owner)
-					c.done = true;
-		}
-
-		internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine) {
-			foreach (Coroutine c in coroutines)
-				if (c.owner == owner && ((co != null && c == co) || (routine != null && c.routine == routine)))
+				if (c.owner == owner && (all || (co != null && c == co) || (routine != null && c.routine == routine)))
 					c.done = true;
 		}
 

@@ -202,9 +202,9 @@ namespace UnityEngine {
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
-		public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
+		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null, false); }
+		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine, false); }
+		public void StopAllCoroutines() { Engine.StopCoroutine(this, null, null, true); }
 		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 	}
 
