@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Computer-driven trains (J26): they come along the other track, stop at stations with
+/// <summary>Computer-driven trains: they come along the other track, stop at stations with
 /// their doors, and make way for the next; and the spawn, station, braking and removal rules.</summary>
 public class AITrainTests : GameTest {
 	const AITrainRunning.AITrainState Slowing = AITrainRunning.AITrainState.slowing, Stopped = AITrainRunning.AITrainState.stopped;
@@ -46,7 +46,7 @@ public class AITrainTests : GameTest {
 	}
 
 	[Fact]
-	public void J26_ATrainComesAlongTheOtherTrackStopsAtTheStationWithItsDoorsOpenAndLeaves() {
+	public void ATrainComesAlongTheOtherTrackStopsAtTheStationWithItsDoorsOpenAndLeaves() {
 		BeginCareer(1, 0);
 		AITrainRunning ai = AI(1);
 		DummyTrainWalker head = ai.firstCar;

@@ -31,7 +31,7 @@ public class CameraTests : GameTest {
 	}
 
 	[Fact]
-	public void J23_EachViewHasItsCameraTheSignalViewMovesOnAndTheLastViewIsKept() {
+	public void EachViewHasItsCameraTheSignalViewMovesOnAndTheLastViewIsKept() {
 		BeginCareer(1, 0);
 		Do("click StartB", "drag 800 500 1200 500");
 		Assert.True(Cam.camRotate.enabled);
@@ -73,7 +73,7 @@ public class CameraTests : GameTest {
 	}
 
 	[Fact]
-	public void J25_StationsAndTunnelsHideTheRainAndTurnAnOutsideViewAround() {
+	public void StationsAndTunnelsHideTheRainAndTurnAnOutsideViewAround() {
 		RainyRunFromStation2();
 		GameObject rain = Game.weatherManager.Rain.transform.parent.gameObject;
 		Assert.False(rain.activeSelf);
@@ -101,7 +101,7 @@ public class CameraTests : GameTest {
 	}
 
 	[Fact]
-	public void J29_TheSidebarHidesWhenIdleAndComesBackOnATouchAtTheLeft() {
+	public void TheSidebarHidesWhenIdleAndComesBackOnATouchAtTheLeft() {
 		Start();
 		Do("click closeLanguage", "click button3", "click optionButton1", "click autohide1", "key Escape", "key Escape",
 			"click button0", "click careerTier1", "wait 1", "click Next", "wait 3", "click StartB");
@@ -117,7 +117,7 @@ public class CameraTests : GameTest {
 	}
 
 	[Fact]
-	public void J31_KeySSavesNumberedScreenshots() {
+	public void KeySSavesNumberedScreenshots() {
 		BeginCareer(1, 0);
 		Assert.Contains("[screenshot] ", Do("key S", "key S"));
 		Assert.True(File.Exists(Path.Combine(Data, "Image 0")) && File.Exists(Path.Combine(Data, "Image 1")));

@@ -5,7 +5,7 @@ using Xunit;
 /// the buffers, and the train's sounds.</summary>
 public class DrivingTests : GameTest {
 	[Fact]
-	public void J16_TheAcceleratorDrivesEveryCarAlongTheTrack() {
+	public void TheAcceleratorDrivesEveryCarAlongTheTrack() {
 		BeginCareer(1, 0);
 		SplineWalkerDistance head = Game.trainManager.engineSplineWalker, last = GameObject.Find("LastCarMain").GetComponent<SplineWalkerDistance>();
 		float length = head.mDistance - last.mDistance, start = head.mDistance;
@@ -20,7 +20,7 @@ public class DrivingTests : GameTest {
 	}
 
 	[Fact]
-	public void J17_LimitsChangeByZoneAndOverspeedingCostsOncePerExcursion() {
+	public void LimitsChangeByZoneAndOverspeedingCostsOncePerExcursion() {
 		BeginCareer(1, 0);
 		string run = Do("click StartB", "slide accelerator 30") + Run(30);
 		Assert.Contains("message: OVERSPEEDING", run);
@@ -51,7 +51,7 @@ public class DrivingTests : GameTest {
 	}
 
 	[Fact]
-	public void J21_TheEmergencyBrakeStopsQuicklyWithAPenalty() {
+	public void TheEmergencyBrakeStopsQuicklyWithAPenalty() {
 		BeginCareer(1, 0);
 		Do("click StartB", "slide accelerator 25", "wait 40");
 		float from = Game.signalManager.trainPos;
@@ -76,7 +76,7 @@ public class DrivingTests : GameTest {
 	}
 
 	[Fact]
-	public void J27_EngineSoundFollowsSpeedAndTheVolumeOptions() {
+	public void EngineSoundFollowsSpeedAndTheVolumeOptions() {
 		Start();
 		Do("click closeLanguage", "click button3", "click optionButton3", "slide engine 4", "slide master 6");
 		Do("key Escape", "key Escape", "click button0", "click careerTier1", "wait 1", "click Next", "wait 3");

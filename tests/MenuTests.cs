@@ -11,7 +11,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void J1_FirstStartStoresDefaultsAndShowsTheLanguageMenuOnce() {
+	public void FirstStartStoresDefaultsAndShowsTheLanguageMenuOnce() {
 		Start();
 		string first = Do("show", "wait 6");
 		Assert.Contains("button English", first);
@@ -25,7 +25,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void J2_ALanguageChangesLabelsMessagesAndFontsAndIsRemembered() {
+	public void ALanguageChangesLabelsMessagesAndFontsAndIsRemembered() {
 		Start();
 		Assert.Contains("text button0Label: KARRIERE", Do("click German", "click closeLanguage", "show"));
 		Assert.Equal("TallLean", GameObject.Find("button0Label").GetComponent<Text>().font.name);
@@ -38,7 +38,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void J3_CareerCardsFollowThePrefsAndASwipeShowsTheLockedTier() {
+	public void CareerCardsFollowThePrefsAndASwipeShowsTheLockedTier() {
 		StartWith(("Tier0Scenario0", 2), ("BestScoreT0S0", 345));
 		string cards = Do("click button0", "click careerTier1", "wait 1", "click Scenario 1", "wait 1", "show");
 		Assert.Contains("text scenarioText: Scenario 1\ntext scoreText: 345 XP", cards);
@@ -55,7 +55,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void J4_QuickModeSetupIsShownAndStored() {
+	public void QuickModeSetupIsShownAndStored() {
 		Restart();
 		string locked = Do("click button1", "click trainP", "wait 1", "click trainButton4", "show");
 		Assert.Contains("text trainTierValue: TIER 2", locked);
@@ -73,7 +73,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void J6_OptionsAreStoredAndLinksOpen() {
+	public void OptionsAreStoredAndLinksOpen() {
 		Restart();
 		Do("click button3", "click optionButton1", "click hint0", "key Escape", "click optionButton3", "slide engine 8", "slide master 3");
 		Assert.Contains("text engineValue: 8", Do("show"));
@@ -90,7 +90,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void J7_TheTenthStartAsksForARatingOrASuggestion() {
+	public void TheTenthStartAsksForARatingOrASuggestion() {
 		for (int i = 1; i < 10; i++)
 			Start();
 		Assert.DoesNotContain("EnjoyYes", Do("show"));
@@ -104,7 +104,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void J13_BackAndEscapeStepBackAndEscapeAtHomeQuits() {
+	public void BackAndEscapeStepBackAndEscapeAtHomeQuits() {
 		Restart();
 		Do("click button1", "click Next");
 		Assert.Equal(4, MenuScript.menuState);

@@ -6,7 +6,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The content packs (J11 and the pack checks of J3), against the packs served as the
+/// <summary>The content packs and the pack checks of the career cards, against the packs served as the
 /// README serves them, on a free loopback port named to the game by PACK_SERVER.</summary>
 public class PackTests : GameTest, IDisposable {
 	static readonly string Packs = FindPacks();
@@ -95,7 +95,7 @@ public class PackTests : GameTest, IDisposable {
 	static int Count(string text, string what) { return text.Split(what).Length - 1; }
 
 	[Fact]
-	public void J11_DownloadedPacksShowTheirMenuTrainsAfterTheReloadAndAreDeleted() {
+	public void DownloadedPacksShowTheirMenuTrainsAfterTheReloadAndAreDeleted() {
 		Restart();
 		Do("click button3", "click optionButton12", "click assetToggle2", "click assetToggle3");
 		string run = Do("click Next", "show") + Downloads();

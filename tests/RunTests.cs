@@ -7,7 +7,7 @@ using Xunit;
 /// weather, and the settings they rest on.</summary>
 public class RunTests : GameTest {
 	[Fact]
-	public void J5_BeginLoadsTheRouteBehindTheLoadingCard() {
+	public void BeginLoadsTheRouteBehindTheLoadingCard() {
 		Start();
 		Do("click closeLanguage", "click button0", "click careerTier1", "wait 1");
 		string loading = Do("click Next", "wait 0.1", "show");
@@ -28,7 +28,7 @@ public class RunTests : GameTest {
 	}
 
 	[Fact]
-	public void J15_TheScenarioTrainStandsAtItsStationUntilTheStartButton() {
+	public void TheScenarioTrainStandsAtItsStationUntilTheStartButton() {
 		BeginCareer(1, 0);
 		TrainManager t = Game.trainManager;
 		Assert.Equal(new[] { 1, 3 }, new[] { Game.train, t.compartments });
@@ -49,7 +49,7 @@ public class RunTests : GameTest {
 	}
 
 	[Fact]
-	public void J22_CabControlsWorkAndPauseStopsTheRun() {
+	public void CabControlsWorkAndPauseStopsTheRun() {
 		BeginCareer(1, 0);
 		Do("click DoorB", "wait 3", "click StartB", "wait 3");
 		Assert.Equal(-1, Game.trainManager.doorsOpen.doorState);
@@ -82,7 +82,7 @@ public class RunTests : GameTest {
 	}
 
 	[Fact]
-	public void J24_QuickModeWeatherAndTimeSetTheScene() {
+	public void QuickModeWeatherAndTimeSetTheScene() {
 		Start();
 		Do("click closeLanguage", "click button1", "click Next", "click weatherP", "click weatherP", "click timeP", "click timeP", "click timeP", "click timeP", "click Next", "wait 3");
 		Assert.True(RenderSettings.fog);

@@ -7,7 +7,7 @@ public class StationTests : GameTest {
 	static Signal Ahead(int k) { return Game.signalManager.routeSignal[Game.signalManager.signalCounter + k]; }
 
 	[Fact]
-	public void J18_SignalsWarnAheadAndARedOnePassedIsPenalised() {
+	public void SignalsWarnAheadAndARedOnePassedIsPenalised() {
 		BeginCareer(1, 2);
 		Do("click StartB");
 		// Route 1's signals: one 800 past a station, one 600 before the next (at 2500) and its stop signal 15 past it.
@@ -28,7 +28,7 @@ public class StationTests : GameTest {
 	}
 
 	[Fact]
-	public void J19_AStopScoresBoardsPassengersAndClearsTheSignal() {
+	public void AStopScoresBoardsPassengersAndClearsTheSignal() {
 		BeginCareer(1, 2);
 		string stop = Do("click StartB") + DriveToStation(34) + Run(10);
 		Assert.Contains("message: REACHED : Calatayud", stop);
@@ -77,7 +77,7 @@ public class StationTests : GameTest {
 	}
 
 	[Fact]
-	public void J20_J12_TheLastStationCompletesTheScenarioAndTheDebriefingScoresIt() {
+	public void TheLastStationCompletesTheScenarioAndTheDebriefingScoresIt() {
 		BeginCareer(1, 0);
 		string end = Do("click StartB") + DriveToStation() + Run(10);
 		Assert.Contains("message: SCENARIO COMPLETED", end);
@@ -141,7 +141,7 @@ public class StationTests : GameTest {
 	}
 
 	[Fact]
-	public void J28_TheTutorialPointsTheWayAndHintsCanBeFilteredOrSkipped() {
+	public void TheTutorialPointsTheWayAndHintsCanBeFilteredOrSkipped() {
 		Start();
 		Assert.Contains("message: PRESS BUTTON TO OPEN DOORS", Do("click closeLanguage", "click button0", "click careerTier1", "wait 1", "click Next") + Run(3));
 		Assert.True(MessageSystem.helpRequired);
@@ -161,7 +161,7 @@ public class StationTests : GameTest {
 	}
 
 	[Fact]
-	public void J30_FreeRoamHasNoStationHudAndExitsToTheMenu() {
+	public void FreeRoamHasNoStationHudAndExitsToTheMenu() {
 		Start();
 		Do("click closeLanguage", "click button1", "click Next", "click toP", "click freeRoam", "click Next", "wait 3");
 		string hud = Do("click StartB", "show");

@@ -25,7 +25,7 @@ public class StoreTests : GameTest {
 	}
 
 	[Fact]
-	public void J8_TheStoreShowsItsPagesAndRestoreFindsNothingToRestore() {
+	public void TheStoreShowsItsPagesAndRestoreFindsNothingToRestore() {
 		Start();
 		Assert.Contains("[toast] There are no purchases to restore.", Do("click closeLanguage", "wait 6"));
 		string tiers = Do("click button2", "click storeRoute1", "show");
@@ -73,7 +73,7 @@ public class StoreTests : GameTest {
 	}
 
 	[Fact]
-	public void J9_AdsShowInARunAndAfterItAndTheMenuHidesTheBanner() {
+	public void AdsShowInARunAndAfterItAndTheMenuHidesTheBanner() {
 		Start();
 		Do("click closeLanguage");
 		Assert.Contains("[ad] create SMART_BANNER banner at LowerCenter", Output);
@@ -107,7 +107,7 @@ public class StoreTests : GameTest {
 	}
 
 	[Fact]
-	public void J10_TheAccountSignsInAndOutAndShowsTheBoards() {
+	public void TheAccountSignsInAndOutAndShowsTheBoards() {
 		StartWith(("totalXPValue", 120), ("playMeterValue", 3));
 		string signedIn = Do("click button3", "click optionButton6", "click playService0", "show");
 		Assert.Contains("[signin] connect to Google Play: signed in", signedIn);
@@ -126,7 +126,7 @@ public class StoreTests : GameTest {
 	}
 
 	[Fact]
-	public void J14_AnExceptionInACareerRunIsReportedOnceByMail() {
+	public void AnExceptionInACareerRunIsReportedOnceByMail() {
 		Start();
 		Do("click closeLanguage", "click button0", "click careerTier1", "wait 1");
 		AdScript.banner = null;	// the banner failed to be made: showing and refreshing it throw
