@@ -47,7 +47,7 @@ public class LocalAssetsManager : MonoBehaviour
 		if(!assetInitialized)
 		{
 			GameObject[] megaTempAssetContainer = new GameObject[5];
-			GameObject go = Instantiate(assetManagerObject) as GameObject;
+			GameObject go = Instantiate(assetManagerObject);
 			DontDestroyOnLoad(go);
 			go.name = "AssetBundleDownload";
 			assetBundleDownload = go.GetComponent<AssetBundleDownload>();
@@ -55,7 +55,7 @@ public class LocalAssetsManager : MonoBehaviour
 			assetInitialized = true;
 			for(int i = 0; i < assetBundleDownload.assets.Length; i++)
 			{
-				megaTempAssetContainer[i] = Instantiate(assetBundleDownload.assets[i].gameObject) as GameObject;
+				megaTempAssetContainer[i] = Instantiate(assetBundleDownload.assets[i].gameObject);
 				megaTempAssetContainer[i].name = assetBundleDownload.assets[i].name;
 				DontDestroyOnLoad(megaTempAssetContainer[i]);
 				// Entries are replaced with the persistent copies, so later calls work on
@@ -121,14 +121,14 @@ public class LocalAssetsManager : MonoBehaviour
 		
 		for(int i = 1; i < 3; i++)
 		{
-			trains[i] = Instantiate(Resources.Load<GameObject>("tier1trains").transform.FindChild("MenuTrain").gameObject.transform.FindChild("Train" + i).gameObject) as GameObject;
+			trains[i] = Instantiate(Resources.Load<GameObject>("tier1trains").transform.FindChild("MenuTrain").gameObject.transform.FindChild("Train" + i).gameObject);
 			trains[i].name = "MenuTrain" + i;
 			loadTrain(trains[i]);
 		}
 
 		
 		//load core assets
-		trains[12] = Instantiate(Resources.Load<GameObject>("AdditionalTrains").transform.FindChild("MenuTrain").gameObject.transform.FindChild("Train12").gameObject) as GameObject;
+		trains[12] = Instantiate(Resources.Load<GameObject>("AdditionalTrains").transform.FindChild("MenuTrain").gameObject.transform.FindChild("Train12").gameObject);
 		trains[12].name = "MenuTrain" + 12;
 		loadTrain(trains[12]);
 		
@@ -165,7 +165,7 @@ public class LocalAssetsManager : MonoBehaviour
 				// keeps them clear of the built-in trains 1, 2 and 12.
 				for(int i = 3; i < 7; i++)
 				{
-					trains[i] = Instantiate(data.asset.transform.FindChild("MenuTrain").gameObject.transform.FindChild("Train" + i).gameObject) as GameObject;
+					trains[i] = Instantiate(data.asset.transform.FindChild("MenuTrain").gameObject.transform.FindChild("Train" + i).gameObject);
 					trains[i].name = "MenuTrain" + i;
 					loadTrain(trains[i]);
 				}
@@ -174,7 +174,7 @@ public class LocalAssetsManager : MonoBehaviour
 			{
 				for(int i = 7; i < 12; i++)
 				{
-					trains[i] = Instantiate(data.asset.transform.FindChild("MenuTrain").gameObject.transform.FindChild("Train" + i).gameObject) as GameObject;
+					trains[i] = Instantiate(data.asset.transform.FindChild("MenuTrain").gameObject.transform.FindChild("Train" + i).gameObject);
 					trains[i].name = "MenuTrain" + i;
 					loadTrain(trains[i]);
 				}

@@ -1362,7 +1362,7 @@ public class MenuScript : MonoBehaviour {
 		int k = 0;
 		int l = 0;
 
-		int rowCount = Mathf.CeilToInt((float)(total / y));
+		int rowCount = Mathf.CeilToInt(total / y);
 
 
 		int cHeight = 850 + (rowCount - 3) * 235;

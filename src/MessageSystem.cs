@@ -163,7 +163,7 @@ public class MessageSystem : MonoBehaviour
 					// A medium message drops every queued low one and blanks the current text.
 					if (kind [q].priority == priorities.medium) {			//replace messages that are relevant for short time and always on screen (Eg. Station Missed)
 						for (int i = 0; i < queue.Count; i++) {
-							if ((int)kind [queue [i]].priority == 0) {
+							if (kind [queue [i]].priority == priorities.low) {
 								queue.RemoveAt (i);
 								i--;
 							}

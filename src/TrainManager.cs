@@ -107,7 +107,7 @@ public class TrainManager : MonoBehaviour {
 		
 		trainObject = (GameObject)Instantiate (Game.resourceManager.trains[train].gameObject);
 		trainObject.name = "User Train";
-		FirstCar = (GameObject) trainObject.transform.FindChild("FirstCar").gameObject;
+		FirstCar = trainObject.transform.FindChild("FirstCar").gameObject;
 		FirstCar.name = "FirstCarMain";
 
 		FirstCar.AddComponent<SplineWalkerDistance>();
@@ -130,7 +130,7 @@ public class TrainManager : MonoBehaviour {
 		//SecondCar
 		if(ifTrainHasSecondCar(train))
 		{
-			SecondCar = (GameObject) trainObject.transform.FindChild("SecondCar").gameObject;
+			SecondCar = trainObject.transform.FindChild("SecondCar").gameObject;
 			SecondCar.name = "SecondCarMain";
 			SecondCar.AddComponent<SplineWalkerDistance>().Spline = route[spline];
 
@@ -153,7 +153,7 @@ public class TrainManager : MonoBehaviour {
 			// The template is taken over last, because earlier clones look it up by the name
 			// "MidCar", which changes once it is renamed.
 			if (i == compartments) {
-				MidCar [i] = (GameObject)trainObject.transform.FindChild ("MidCar").gameObject;
+				MidCar [i] = trainObject.transform.FindChild ("MidCar").gameObject;
 
 			} else {
 				MidCar [i] = (GameObject)Instantiate(trainObject.transform.FindChild ("MidCar").gameObject);
@@ -203,7 +203,7 @@ public class TrainManager : MonoBehaviour {
 			// car's CamObject instead.
 			if(ifTrainHasSecondCar(train))
 			{
-				SecondLastCar = (GameObject) trainObject.transform.FindChild("SecondLastCar").gameObject;
+				SecondLastCar = trainObject.transform.FindChild("SecondLastCar").gameObject;
 				SecondLastCar.name = "SecondLastCarMain";
 				SecondLastCar.AddComponent<SplineWalkerDistance>().Spline = route[spline];
 
@@ -221,7 +221,7 @@ public class TrainManager : MonoBehaviour {
 			}
 
 
-			LastCar = (GameObject) trainObject.transform.FindChild("LastCar").gameObject;
+			LastCar = trainObject.transform.FindChild("LastCar").gameObject;
 			LastCar.name = "LastCarMain";
 			LastCar.transform.FindChild("CamPos3").name = "CamPos3Main";
 			LastCar.AddComponent<SplineWalkerDistance>().Spline = route[spline];

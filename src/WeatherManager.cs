@@ -101,7 +101,7 @@ public class WeatherManager : MonoBehaviour
 			RenderSettings.fog = true;
 			RenderSettings.fogMode = FogMode.Exponential;
 			// 0.8 / 100 gives an exponential fog density of 0.008.
-			RenderSettings.fogDensity = (float).8 / (float)100;
+			RenderSettings.fogDensity = .8f / 100f;
 			Skydome.SetActive(true);
 			
 		}
