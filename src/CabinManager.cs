@@ -96,13 +96,13 @@ public class CabinManager : MonoBehaviour
     {
         try
         {
-            GameObject tempGO = new GameObject();
-            cabinLight = tempGO.AddComponent<Light>();
-            tempGO.name = "Cabin Light";
+            GameObject lightObject = new GameObject();
+            cabinLight = lightObject.AddComponent<Light>();
+            lightObject.name = "Cabin Light";
             // It is parented to the cab camera point so it moves with the cab, and cullingMask
             // limits it to the onlyCabin layers.
-            tempGO.transform.parent = Game.cameraManager.camPos0.transform;
-            tempGO.transform.localPosition = Vector3.zero;
+            lightObject.transform.parent = Game.cameraManager.camPos0.transform;
+            lightObject.transform.localPosition = Vector3.zero;
             // The light colour depends on the train index; trains other than 1 and 6 get a warm
             // tint.
             if (Game.train == 1)

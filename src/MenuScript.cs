@@ -1374,10 +1374,9 @@ public class MenuScript : MonoBehaviour {
 			scenarioB[i].name = "Scenario " + i;
 			scenarioB[i].transform.FindChild ("scenarioText").gameObject.GetComponent <Text>().text = "Scenario " + (i + 1);
 			scenarioB[i].GetComponent<RectTransform>().sizeDelta = new Vector2(sizeDelta, baseSize);
-			int temp = 0;
-			temp = i;
+			int scenarioIndex = i;
 			scenarioB[i].onClick.AddListener(() => {
-				scenarioSelected(temp);
+				scenarioSelected(scenarioIndex);
 			});
 			scenarioB[i].gameObject.transform.SetParent (scenarioButtons.transform);
 			scenarioB[i].gameObject.transform.localScale = new Vector3(2.176002f, 1.681023f, 0.7471251f);;

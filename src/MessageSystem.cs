@@ -142,14 +142,14 @@ public class MessageSystem : MonoBehaviour
 			if (helpRequired)
 				HelpUpdate ();
 			// H steps through the tutorial entries in order, from 31 to the last one, 41.
-			if (Input.GetKeyDown (KeyCode.H) && kind [count] != null) {
-				messageQueue (count);
-				count++;
+			if (Input.GetKeyDown (KeyCode.H) && kind [nextTutorial] != null) {
+				messageQueue (nextTutorial);
+				nextTutorial++;
 			}
 		}
 	}
 
-	int count = 31;
+	int nextTutorial = 31;
 
 	/// <summary>
 	/// Codes below 30 are filtered by priority and game state and dropped unless Game.isRunning.

@@ -89,18 +89,18 @@ public class ResourcesManager : MonoBehaviour {
 	{
 		Game.inputController.loadingText.text = "LOADER IS INITIALIZING..";
 		int i = 0;
-		GameObject temp;
+		GameObject part;
 		while(i < asset.transform.childCount) {
 			if(PlayerPrefs.GetInt("graphics") == 1) {
 				if(asset.transform.GetChild(i).name != "High Detail") {
 					Game.inputController.loadingText.text = "LOADING " + asset.transform.GetChild(i).gameObject.name.ToUpper() + "...";
-					temp = Instantiate(asset.transform.GetChild(i).gameObject);
-					temp.transform.parent = fetchedEnvironment.transform;
+					part = Instantiate(asset.transform.GetChild(i).gameObject);
+					part.transform.parent = fetchedEnvironment.transform;
 				}
 			} else {
 				Game.inputController.loadingText.text = "LOADING " + asset.transform.GetChild(i).gameObject.name.ToUpper() + "...";
-				temp = Instantiate(asset.transform.GetChild(i).gameObject);
-				temp.transform.parent = fetchedEnvironment.transform;
+				part = Instantiate(asset.transform.GetChild(i).gameObject);
+				part.transform.parent = fetchedEnvironment.transform;
 			}
 			yield return null;
 			i++;

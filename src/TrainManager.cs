@@ -251,16 +251,16 @@ public class TrainManager : MonoBehaviour {
 		{
 			if(train==6)
 			{
-				var car = temptrainDoor[i].transform.parent.transform.parent.transform.parent.gameObject;
-				if (car == trainObject)
+				var trainRoot = temptrainDoor[i].transform.parent.transform.parent.transform.parent.gameObject;
+				if (trainRoot == trainObject)
 				{
 					trainDoor.Add(temptrainDoor[i]);
 				}
 			}
 			else
 			{
-				var car = temptrainDoor[i].transform.parent.transform.parent.gameObject;
-				if (car == trainObject)
+				var trainRoot = temptrainDoor[i].transform.parent.transform.parent.gameObject;
+				if (trainRoot == trainObject)
 				{
 					trainDoor.Add(temptrainDoor[i]);
 				}
