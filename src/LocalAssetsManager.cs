@@ -26,8 +26,8 @@ public class LocalAssetsManager : MonoBehaviour
 	
 	private int trainContainerCount;
 	private const int totalAssets = 4;
-	public static Toggle[] assetToggle = new Toggle[4];
-	public static Text[] assetToggleLabel = new Text[4];
+	public static Toggle[] assetToggle = new Toggle[totalAssets];
+	public static Text[] assetToggleLabel = new Text[totalAssets];
 	public static string[] assetText = new string[]{"Route 2 Environment", "Route 3 Environment", "Tier 2 Trains", "Tier 3 Trains"};
 	public static Text assetMessage;
 	public static int iterator, currentAsset, selectedAssets;
@@ -64,7 +64,7 @@ public class LocalAssetsManager : MonoBehaviour
 			}
 		}
 		
-		for(int i = 0; i < 4; i++)
+		for(int i = 0; i < totalAssets; i++)
 		{
 			assetToggle[i] = GameObject.Find("assetToggle" + i).GetComponent<Toggle>();
 			assetToggleLabel[i] = GameObject.Find("assetToggleLabel" + i).GetComponent<Text>();
@@ -185,7 +185,7 @@ public class LocalAssetsManager : MonoBehaviour
 	{		
 		MenuScript.nextLabel.text = "Download";
 		
-		for(int i = 0; i < 4; i++)
+		for(int i = 0; i < totalAssets; i++)
 		{
 			assetToggle[i].gameObject.SetActive(false);
 			assetToggleLabel[i].text = string.Empty;
@@ -221,7 +221,7 @@ public class LocalAssetsManager : MonoBehaviour
 	{
 		unavailableAssets.Clear();
 		
-		for(int i = 0; i < 4; i++)
+		for(int i = 0; i < totalAssets; i++)
 		{
 			if(!assetBundleDownload.checkIfLocal(assetBundleDownload.assets[i]))
 			{
@@ -248,7 +248,6 @@ public class LocalAssetsManager : MonoBehaviour
     private IEnumerator assetQueuedDownload()
     {
 		currentAsset = 0;
-		iterator = 0;
 		iterator = 0;
 		
 		while(iterator < unavailableAssets.Count)

@@ -808,8 +808,7 @@ public class MenuScript : MonoBehaviour {
 			tbLevelValue.text = string.Empty + PlayerPrefs.GetInt ("careerLevel");
 			valueMax = MaxXPperLevel[PlayerPrefs.GetInt ("careerLevel")];
 			valueCurrent = PlayerPrefs.GetInt("previousTotal");
-			float c = Remap(valueCurrent, 0, valueMax, 0f, 1f);
-			levelProgressInner.fillAmount = c;
+			levelProgressInner.fillAmount = Remap(valueCurrent, 0, valueMax, 0f, 1f);
 		}
 	}
 

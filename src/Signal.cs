@@ -1,5 +1,4 @@
 using UnityEngine;
-using spline = CurvySpline;
 
 /// <summary>
 /// CompletionManager sets signals to green when a stop completes.
@@ -13,6 +12,6 @@ public class Signal : MonoBehaviour {
     public state currentState;
     public type signalType;
 
-    public spline direction;
+    public CurvySpline direction;
     public float position;      //Position in units on the spline at which placed
 }
