@@ -197,7 +197,7 @@ public class AITrainManager : MonoBehaviour {
 	public void trainSetup(){
 
 	    count++;
-	    dtrain = (GameObject)Instantiate(Game.resourceManager.trains[trainIndex].gameObject);
+	    dtrain = Instantiate(Game.resourceManager.trains[trainIndex].gameObject);
 	    dtrain.name = "DummyTrain"+count;
 	    dtrain.tag = "DummyTrain";
 
@@ -235,7 +235,7 @@ public class AITrainManager : MonoBehaviour {
 		// looks it up by the name "MidCar". The last pass takes the original itself, so the train
 		// ends up with cars mid cars in total.
 		if(i != cars){
-		    dMidCar[i] = (GameObject)Instantiate(dtrain.transform.FindChild("MidCar").gameObject);
+		    dMidCar[i] = Instantiate(dtrain.transform.FindChild("MidCar").gameObject);
 		    dMidCar[i].transform.parent = dtrain.transform;
         	}
         	else{
@@ -354,7 +354,7 @@ public class AITrainManager : MonoBehaviour {
 	    try{
 		
 		// Copies a scene object named "DummySoundObject"; the scene must contain one.
-		dsoundObject = (GameObject)Instantiate(GameObject.Find("DummySoundObject"));
+		dsoundObject = Instantiate(GameObject.Find("DummySoundObject"));
 		dsoundObject.transform.parent = dFirstCar.transform;
 		dsoundObject.transform.localPosition = new Vector3(0,0,0);
 		dsoundObject.AddComponent<DummySoundManager>();

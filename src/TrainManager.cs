@@ -105,7 +105,7 @@ public class TrainManager : MonoBehaviour {
 	}
 	void trainSetup(int train){
 		
-		trainObject = (GameObject)Instantiate (Game.resourceManager.trains[train].gameObject);
+		trainObject = Instantiate (Game.resourceManager.trains[train].gameObject);
 		trainObject.name = "User Train";
 		FirstCar = trainObject.transform.FindChild("FirstCar").gameObject;
 		FirstCar.name = "FirstCarMain";
@@ -156,7 +156,7 @@ public class TrainManager : MonoBehaviour {
 				MidCar [i] = trainObject.transform.FindChild ("MidCar").gameObject;
 
 			} else {
-				MidCar [i] = (GameObject)Instantiate(trainObject.transform.FindChild ("MidCar").gameObject);
+				MidCar [i] = Instantiate(trainObject.transform.FindChild ("MidCar").gameObject);
 				// Clones go under the train root so doorInit's ancestor check matches their doors.
 				MidCar [i].transform.parent = trainObject.transform;
 			}
